@@ -1,0 +1,105 @@
+using UnityEngine;
+using System.Collections;
+using System.IO;                    // File
+using System.Collections.Generic;   // List
+using ProjectLib;
+
+public class ReviewControl : MonoBehaviour
+{
+    public bool m_isReplaying;
+
+    private GameManager m_clsGameManager;
+    private ArrayList m_alReviewData = new ArrayList();
+    private int m_nZoneStep;
+
+    public void Init(GameManager clsGameManager)
+    {
+        m_clsGameManager = clsGameManager;
+
+        m_alReviewData.Clear();
+
+        FullProcess();
+    }
+
+    void FixedUpdate()
+    {
+        if (m_isReplaying)
+        {
+            if (m_alReviewData.Count > m_nZoneStep)
+            {
+                ReplayData csReplayData = (ReplayData)m_alReviewData[m_nZoneStep];
+                // Mode 3 marks review playback for GameManager. When the frames run out, the scene
+                // exits.
+                m_clsGameManager.ReplayGameData(csReplayData, 3);
+                m_nZoneStep++;
+            }
+            else
+            {
+                m_isReplaying = false;
+                if (m_clsGameManager)
+                {
+                    EndReview();
+                }
+            }
+        }
+    }
+
+    private void Exit()
+    {
+        m_clsGameManager.SceneExit();
+    }
+
+    private void FullReview()
+    {
+        FullProcess();
+    }
+
+    private void FullProcess()
+    {
+        m_alReviewData = XMLPlayData.LoadFileData(1000u);
+        if (m_alReviewData.Count > 0)
+        {
+            SetStartDataMove();
+            m_clsGameManager.ReviewPrepare();
+        }
+        else
+        {
+            // With no saved review data, the scene exits at once.
+            m_clsGameManager.SceneExit();
+        }
+    }
+
+    /// <summary>
+    /// Starts at the first START frame. If none exists, the index runs past the list and throws.
+    /// </summary>
+    private void SetStartDataMove()
+    {
+        m_nZoneStep = 0;
+
+        while (true)
+        {
+            ReplayData csReplayData = (ReplayData)m_alReviewData[m_nZoneStep];
+            if (csReplayData.m_eGameState == GAME_STATE.START)
+            {
+                break;
+            }
+            m_nZoneStep++;
+        }
+    }
+
+    public void StartPlayReview()
+    {
+        Define.Log("StartPlayReview");
+        m_isReplaying = true;
+    }
+
+    public void StopReview()
+    {
+        m_isReplaying = false;
+    }
+
+    public void EndReview()
+    {
+        m_clsGameManager.SceneExit();
+    }
+}
