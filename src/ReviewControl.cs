@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.IO;                    // File
 using System.Collections.Generic;   // List
-using ProjectLib;
 
 public class ReviewControl : MonoBehaviour
 {

@@ -1812,7 +1812,7 @@ public class UIControl : MonoBehaviour
 	//////////////////////////////////////////////////////////////////////////
 	public void SetDefaultCameraMode(CAMERA_MODE camMode)
 	{
-		m_isRealMode = ((camMode == CAMERA_MODE.REAL) ? true : false);
+		m_isRealMode = ((camMode == CAMERA_MODE.CAMERAMODE_REAL) ? true : false);
 	}
 
 	//////////////////////////////////////////////////////////////////////////
