@@ -70,6 +70,15 @@ public enum TOUCH_STATE {
 	TS_TEX1,
 	TS_TEX2,
 	TS_TEX3,
+	TS_TEX4,
+	TS_TEX5,
+	TS_TEX6,
+	TS_TEX7,
+	TS_TEX8,
+	TS_TEX9,
+	TS_TEX10,
+	TS_TEX11,
+	TS_TEX12,
 };
 
 /// <summary>
@@ -78,4 +87,36 @@ public enum TOUCH_STATE {
 public enum TUTO_STATE {
 	INIT_VIEW = 0,
 	PART_VIEW,
+};
+
+/// <summary>
+/// The replay kinds GameManager.ReplayGameData takes as its camera kind: 0 follow camera, 1 fixed
+/// camera, 3 review. XML is the tutorial's playback of saved data.
+/// </summary>
+public enum REPLAYMODE {
+	FOLLOW = 0,
+	FIXED,
+	XML,
+	REVIEW,
+};
+
+/// <summary>
+/// The offset of each upgrade into a sled's three digits of CXMLManager's upgrade string.
+/// </summary>
+public enum UPGRADE_STATE {
+	UPGRADE_NITRO = 0,
+	UPGRADE_SIDE,
+	UPGRADE_INTERVAL,
+};
+
+/// <summary>
+/// The sled kinds held in CXMLManager's slot string; BOB_SLOT_NULL (5) marks an empty slot.
+/// </summary>
+public enum BOB_SLOT_KIND {
+	BOB_SLOT_RED = 0,
+	BOB_SLOT_BLUE,
+	BOB_SLOT_ORANGE,
+	BOB_SLOT_PURPLE,
+	BOB_SLOT_WHITE,
+	BOB_SLOT_NULL,
 };
