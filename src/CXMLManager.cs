@@ -911,7 +911,7 @@ internal class CXMLManager
 			// 남은 초
 			m_nAutoTicketSecond = (int)(nSecond % 480u);
 			
-			if(nIncTicket >= 5u)
+			if(m_nTicket + nIncTicket >= 5u)
 			{
 				m_nTicket = 5;
 				m_nAutoTicketSecond = 0;

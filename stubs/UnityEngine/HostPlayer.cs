@@ -30,8 +30,8 @@ namespace UnityEngine
 		private static string s_strAsyncScene;
 		private static int s_nAsyncFrames;
 
-		/// <summary>Frames after LoadLevelAsync before the scene is loaded.</summary>
-		private const int ASYNC_LOAD_FRAMES = 2;
+		/// <summary>Frames after LoadLevelAsync before the scene is loaded (0.2 s: a load takes a while, as on a device).</summary>
+		private const int ASYNC_LOAD_FRAMES = 10;
 
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool QuitCalled { get; internal set; }
