@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Reflection.Emit;
 using System.Xml;
 using UnityEngine;
 using Xunit;
@@ -19,7 +18,7 @@ public class BootTests
 	{
 		// First start: the save files are made, the loading image turns while 2_MainScene loads,
 		// and that load starts when the ad check times out (checks at 1, 1.5, 2, 2.5 and 3 s).
-		string strFirst = Fresh();
+		string strFirst = GameRun.Fresh();
 		HostPlayer.LoadScene(Scenes.LOADING_SCENE);
 		foreach (string strFile in new[] { OPTION_FILE, RANK_FILE, BASIC_FILE })
 		{
@@ -44,7 +43,7 @@ public class BootTests
 		// the files are read, the music stays off, and two tickets come back (60 s toward the next).
 		Edit(Path.Combine(strFirst, OPTION_FILE), "Option", "nBGM", "0");
 		Edit(Path.Combine(strFirst, BASIC_FILE), "ImportData", "Point", "250", "Ticket", "2", "EndTime", Ago(2 * 480 + 60));
-		string strNext = Fresh();
+		string strNext = GameRun.Fresh();
 		foreach (string strFile in new[] { OPTION_FILE, RANK_FILE, BASIC_FILE })
 		{
 			File.Copy(Path.Combine(strFirst, strFile), Path.Combine(strNext, strFile));
@@ -62,7 +61,7 @@ public class BootTests
 	[Fact]
 	public void J24_SpriteCameraAndUiFollowTheScreenSize()
 	{
-		Fresh();
+		GameRun.Fresh();
 		Screen.SetSize(1280, 720);	// design size 640x384: x2, y1.875
 		HostPlayer.LoadScene(Scenes.LOADING_SCENE);
 		GameRun.Until(() => Application.loadedLevelName == Scenes.MAIN_SCENE && LoadingManager.m_LodingProcess == null, 5f);
@@ -84,7 +83,7 @@ public class BootTests
 	[InlineData("nTipPlay", 0)]
 	public void AnOptionFileWithoutANewerKeyIsRewritten(string strMissing, int nCameraMode)
 	{
-		string strData = Fresh();
+		string strData = GameRun.Fresh();
 		string strFile = Path.Combine(strData, OPTION_FILE);
 		CXMLManager.Init();
 		Edit(strFile, "Option", "nCameraMode", "0", "nBGM", "0", "nVibrateMode", "1", "nTipPlay", "1");
@@ -105,7 +104,7 @@ public class BootTests
 	public void TheOldEncryptedDataIsMigratedAndDeleted()
 	{
 		// An install of the old version: only _BobData.dat, written by the game's own encrypting writer.
-		string strData = Fresh();
+		string strData = GameRun.Fresh();
 		CXMLManager.Init();		// sets up the game's key
 		File.Delete(Path.Combine(strData, BASIC_FILE));
 		XmlDocument xmlOld = new XmlDocument();
@@ -134,40 +133,13 @@ public class BootTests
 	[InlineData(7, 3 * 480 + 10, 7, 0)]		// 5 or more (bought): nothing recharged
 	public void TicketsRechargeByElapsedTimeUpToFive(int nTickets, int nSecondsAgo, int nExpected, int nRemain)
 	{
-		string strData = Fresh();
+		string strData = GameRun.Fresh();
 		CXMLManager.Init();
 		Edit(Path.Combine(strData, BASIC_FILE), "ImportData", "Ticket", nTickets.ToString(), "EndTime", Ago(nSecondsAgo));
 		CXMLManager.Init();
 		Assert.Equal(nExpected, CXMLManager.GetTicketNo());
 		Assert.InRange(CXMLManager.GetRemainSecond(), nRemain, nRemain + 2);
 		Assert.Equal(nExpected.ToString(), Attribute(Path.Combine(strData, BASIC_FILE), "ImportData", "Ticket"));
-	}
-
-	/// <summary>
-	/// GameRun.Fresh, with the game's static initializers really run again: on this runtime
-	/// TypeInitializer.Invoke does not rerun an initializer that has run (CXMLManager kept the first
-	/// test's save paths), so they are called through a dynamic method.
-	/// </summary>
-	internal static string Fresh()
-	{
-		string strData = GameRun.Fresh();
-		foreach (Type type in typeof(CXMLManager).Assembly.GetTypes().Where(t => t.TypeInitializer != null && !t.IsGenericTypeDefinition))
-		{
-			DynamicMethod dm = new DynamicMethod("Rerun", null, Type.EmptyTypes, typeof(BootTests).Module, true);
-			ILGenerator il = dm.GetILGenerator();
-			il.Emit(OpCodes.Call, type.TypeInitializer);
-			il.Emit(OpCodes.Ret);
-			dm.Invoke(null, null);
-		}
-		return strData;
-	}
-
-	/// <summary>GameRun.Boot on Fresh().</summary>
-	internal static void Boot()
-	{
-		Fresh();
-		HostPlayer.LoadScene(Scenes.LOADING_SCENE);
-		GameRun.Until(() => Application.loadedLevelName == Scenes.MAIN_SCENE && LoadingManager.m_LodingProcess == null, 10f);
 	}
 
 	/// <summary>EndTime as the game writes it (SetEndTime): an OLE date, some seconds ago.</summary>

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection.Emit;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -21,10 +22,15 @@ static class GameRun
 		Program.CopyResources(strData);
 		Application.SetDataPath(strData);
 		// The game keeps its state in statics that a new process would start with: run their
-		// initializers again (CXMLManager's save paths follow the new data folder).
+		// initializers again (CXMLManager's save paths follow the new data folder). Through a
+		// dynamic method, since TypeInitializer.Invoke does not rerun one that has run.
 		foreach (Type type in typeof(CXMLManager).Assembly.GetTypes().Where(t => t.TypeInitializer != null && !t.IsGenericTypeDefinition))
 		{
-			type.TypeInitializer.Invoke(null, null);
+			DynamicMethod dm = new DynamicMethod("Rerun", null, Type.EmptyTypes, typeof(GameRun).Module, true);
+			ILGenerator il = dm.GetILGenerator();
+			il.Emit(OpCodes.Call, type.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			dm.Invoke(null, null);
 		}
 		Scenes.Register(strServerIP, nServerPort);
 		Screen.SetSize(800, 480);

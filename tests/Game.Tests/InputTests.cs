@@ -7,7 +7,7 @@ public class InputTests
 	[Fact]
 	public void AnUnusableOrInactiveButtonTakesNoTouch()
 	{
-		BootTests.Boot();
+		GameRun.Boot();
 		CInputManager clsInput = LoadingManager.GetInputManager();
 		GameObject objTutorialBack = Button("1.Lesson").transform.parent.gameObject;
 
@@ -28,7 +28,7 @@ public class InputTests
 	[Fact]
 	public void APressDraggedOffTheButtonSendsNothing()
 	{
-		BootTests.Boot();
+		GameRun.Boot();
 		CUIBase ub = Button("1.Tutorial");
 		Input.SetMouse(ub.transform.position, true);
 		HostPlayer.Step();
