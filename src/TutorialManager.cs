@@ -151,11 +151,12 @@ public class TutorialManager : MonoBehaviour
 		}
 		else
 		{
-			// Empty data returns to the initial view and allows another RunTutorial.
+			// Empty data returns to the initial view and, after the fade, to the menu, which allows another RunTutorial.
 			m_dwLoadKind = 0;
 			m_eTutoState = TUTO_STATE.INIT_VIEW; //도움말 화면 전환
 			m_clsUITut.SetUIActive(m_eTutoState);
 			m_clsUITut.ScreenFade(1);
+			Invoke("MainManagerCall", 1.0f);
 		}
 	}
 	
