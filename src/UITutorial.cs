@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The tutorial's view on TutorialManager.m_objUITutorial: a full-screen fade cover, the first view
 /// (INIT_VIEW, shown again when a lesson has no data) and the lesson view (PART_VIEW), and the help
-/// page that pauses a lesson until its next button is touched. Buttons send to this object:
-/// the help page's next button "NextClick", the first view's lesson buttons "StartClick".
+/// page that pauses a lesson until its next button is touched. The help page's next button sends
+/// "NextClick" to this object.
 /// </summary>
 public class UITutorial : MonoBehaviour
 {
@@ -137,15 +137,5 @@ public class UITutorial : MonoBehaviour
 
 		NextStep();
 		m_clsTutorialManager.GameManagerNextStep();
-	}
-
-	/// <summary>
-	/// A lesson button of the first view, which shows again when a lesson has no data: its name
-	/// starts with the lesson number, as on the main menu's tutorial page ("2.Lesson").
-	/// </summary>
-	void StartClick(object value)
-	{
-		string[] strValue = value.ToString().Split('.', '_');
-		m_clsTutorialManager.RunTutorial(System.Convert.ToUInt32(strValue[0]));
 	}
 }

@@ -308,10 +308,6 @@ public static class Scenes
 		GameObject objUITut = clsTutorial.m_objUITutorial = clsUITut.gameObject;
 		clsUITut.m_ubFadeScreen = Picture("FadeScreen", objUITut);
 		clsUITut.m_objInitView = Obj("TutorialInitView", objUITut);
-		for (int i = 1; i <= 3; i++)
-		{
-			Button(i + ".Retry", clsUITut.m_objInitView, objUITut, "StartClick");
-		}
 		clsUITut.m_objPartView = Obj("TutorialPartView", objUITut);
 		clsUITut.m_objHelp = Obj("TutorialHelp", objUITut);
 		clsUITut.m_sptHelpText = Text("HelpText", clsUITut.m_objHelp);
