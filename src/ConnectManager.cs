@@ -234,7 +234,7 @@ public class ConnectManager : MonoBehaviour
 			isStatusRepeat = true;
 		}
 
-		m_isDisplayStatus = false;
+		m_isDisplayStatus = true;
 
 		// Steps: 1 idle, 2 connecting, 6 awaiting welcome, 3 login, 4 top records, 0 done, 5
 		// connect timeout, 10 failed.
