@@ -30,9 +30,6 @@ public class RacingControl : MonoBehaviour
         m_alRacingData.Clear();
         m_clsXMLRacing = new XMLRacingData();
 
-        // Forced to false here, so Init always loads ghost data rather than recording it.
-        m_clsRacingManager.m_isSaveDevelop = false;
-
         if (!m_clsRacingManager.m_isSaveDevelop)           //저장상태가 아닐때 데이터 로드
         {
             LoadRacingData();

@@ -469,6 +469,7 @@ public static class Scenes
 		clsRacing.m_objMainChar.AddComponent<ObjAnimation>();
 		clsRacing.m_clsEffect = Add<EffectRender>("RacerEffect", clsRacing.m_objRacer);
 		clsRacing.m_clsRacingControl = Add<RacingControl>("RacingControl", clsRacing.gameObject);
+		clsRacing.m_isSaveDevelop = m_isDevelop;
 		Fill(clsRacing, 5);
 
 		CoinControl clsCoins = Add<CoinControl>("CoinControl", null);
