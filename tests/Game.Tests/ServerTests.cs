@@ -71,17 +71,18 @@ public class ServerTests
 		ConnectManager cm = GameRun.Get<ConnectManager>("ConnectManager");
 		GameRun.Until(() => clsPeer.Serve() && cm.m_nConnectStep == 0, 10f, true);
 
-		Deliver(clsPeer, Reward(0, 0, 0, "AutoStart", "", ""), () => CXMLManager.m_bAutoStartBuy == 1);
-		Deliver(clsPeer, Reward(0, 0, 0, "", "AdMob", ""), () => CXMLManager.m_bAdMob == 0);
+		Deliver(clsPeer, Reward(0, 0, 0, "AutoStart", "", ""));
+		Deliver(clsPeer, Reward(0, 0, 0, "", "AdMob", ""));
 		Assert.Equal(new[] { "1", "0" }, Saved("AutoStartBuy", "AdMob"));
-		Deliver(clsPeer, Reward(1, 0, 0, null, null, "Reset"), () => CXMLManager.m_bAdMob == 1);
+		Deliver(clsPeer, Reward(1, 0, 0, null, null, "Reset"));
 		Assert.Equal(new[] { "100", "5", "05555", "100000000000000", "0", "1" },
 			Saved("Point", "Ticket", "BobSlot", "Membership", "AutoStartBuy", "AdMob"));
-		Deliver(clsPeer, Reward(0, 500, 3, "01555", "110000000000000", "Gift"), () => CXMLManager.GetCoin() == 600);
+		Deliver(clsPeer, Reward(0, 500, 3, "01555", "110000000000000", "Gift"));
 		Assert.Equal(new[] { "600", "8", "01555", "110000000000000" }, Saved("Point", "Ticket", "BobSlot", "Membership"));
 
-		Deliver(clsPeer, Reward(2, 0, 0, null, null, "Protected"), () => !NetManager._IsNetworkOK() && clsPeer.m_listRewardAck.Count == 5);
+		Deliver(clsPeer, Reward(2, 0, 0, null, null, "Protected"));
 		Assert.Equal(new byte[] { 0, 0, 1, 0, 2 }, clsPeer.m_listRewardAck);
+		Assert.False(NetManager._IsNetworkOK());
 		// The next scene load does not connect again; the course select shows the server's message.
 		GameRun.Do("click Start");
 		GameRun.Until(() => Application.loadedLevelName == Scenes.COURSE_SCENE && GameRun.Get<SpriteText>("ServerText").Text == "Gift", 5f, true);
@@ -170,10 +171,13 @@ public class ServerTests
 		tcpClient.GetStream().Write(arrData, 0, arrData.Length);
 	}
 
-	private static void Deliver(Peer clsPeer, byte[] arrMessage, Func<bool> isDone)
+	// Sends a server message and waits for its REWARD_ACK (the client answers just before it hands
+	// the message to LoadingManager, on the same frame).
+	private static void Deliver(Peer clsPeer, byte[] arrMessage)
 	{
+		int nAcks = clsPeer.m_listRewardAck.Count;
 		Send(clsPeer.m_tcpClient, arrMessage);
-		GameRun.Until(() => clsPeer.Serve() && isDone(), 5f, true);
+		GameRun.Until(() => clsPeer.Serve() && clsPeer.m_listRewardAck.Count > nAcks, 5f, true);
 	}
 
 	private static byte[] Reward(byte bKind, uint dwCoin, uint dwTicket, string strSlot, string strMembership, string strMsg)
