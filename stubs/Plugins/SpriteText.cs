@@ -11,8 +11,8 @@ public class SpriteText : MonoBehaviour
 	private float m_fCharacterSize = 1.0f;
 
 	private bool m_isMove = false;
-	private Vector3 m_v3MoveFrom;
-	private Vector3 m_v3MoveTo;
+	private Vector3 m_v3MoveBy;		// the move under way, relative to where it began
+	private Vector3 m_v3MoveDone;	// the part of it made so far
 	private float m_fMoveTime;
 	private float m_fMoveElapsed;
 
@@ -56,7 +56,9 @@ public class SpriteText : MonoBehaviour
 		}
 		m_fMoveElapsed += Time.deltaTime;
 		float fRate = (m_fMoveTime <= 0.0f) ? 1.0f : Mathf.Clamp01(m_fMoveElapsed / m_fMoveTime);
-		transform.position = m_v3MoveFrom + (m_v3MoveTo - m_v3MoveFrom) * fRate;
+		Vector3 v3Step = m_v3MoveBy * fRate;
+		transform.position += v3Step - m_v3MoveDone;	// relative: a position set meanwhile (the camera's scaling) is kept
+		m_v3MoveDone = v3Step;
 		if (fRate >= 1.0f)
 		{
 			m_isMove = false;
@@ -101,9 +103,8 @@ public class SpriteText : MonoBehaviour
 	/// </summary>
 	public void Move(Vector2 v2Move, float fTime)
 	{
-		Vector3 v3Pos = transform.position;
-		m_v3MoveTo = (m_isMove ? m_v3MoveTo : v3Pos) + new Vector3(v2Move.x, v2Move.y, 0.0f);
-		m_v3MoveFrom = v3Pos;
+		m_v3MoveBy = (m_isMove ? m_v3MoveBy - m_v3MoveDone : Vector3.zero) + new Vector3(v2Move.x, v2Move.y, 0.0f);
+		m_v3MoveDone = Vector3.zero;
 		m_fMoveTime = fTime;
 		m_fMoveElapsed = 0.0f;
 		m_isMove = true;
