@@ -6,9 +6,10 @@ using UnityEngine;
 /// </summary>
 public static class Define
 {
-	// Design size of the sprite UI (SpriteCamera scales from it).
+	// Design size of the sprite UI (SpriteCamera scales from it). The height is the 480 of the UI
+	// elements' frame: UICourse scrolls texts by 55 * SpriteCamera's Y scale and panels by 55 of that frame.
 	public const int SCREEN_WIDTH	= 640;
-	public const int SCREEN_HEIGHT	= 384;
+	public const int SCREEN_HEIGHT	= 480;
 
 	public const uint NATION_CODE_KR	= 410;		// ISO 3166 numeric code of Korea
 
