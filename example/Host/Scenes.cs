@@ -353,18 +353,20 @@ public static class Scenes
 		uc.m_ubAutoStart = Button("AutoStart", objUc, objUc, "AutoStart");
 		uc.m_ubBobSelect = Enumerable.Range(0, 5).Select(i => Button(i + ".Slot", objUc, objUc, "BobSelect")).ToArray();
 
-		// One panel per course, in a column right of x 580 (the swipe area), 55 UI pixels apart;
-		// rows at UI y 390 and below start hidden.
+		// One panel per course, in a column right of x 580 (the swipe area), 55 UI pixels apart:
+		// seven rows show (UICourse's top row goes up to 8 of 15); rows at UI y 390 and below are hidden.
 		uc.m_objCoursePanel = new GameObject[COURSE_COUNT];
 		for (int i = 0; i < COURSE_COUNT; i++)
 		{
 			GameObject objPanel = uc.m_objCoursePanel[i] = Obj("CoursePanel_" + i.ToString("00"), objUc);
-			float fY = (480f - 60f - 55f * i) * Screen.height / 480f;
+			float fY = (480f - 35f - 55f * i) * Screen.height / 480f;
 			CUIBase ubPanel = Button(i.ToString("00") + ".Panel", objPanel, objUc, "CourseSelect");
 			ubPanel.transform.position = new Vector3(680f * Screen.width / 800f, fY, 0f);
 			CUIBase ubStar = Picture(i.ToString("00") + ".StarGain", objPanel);
 			ubStar.transform.position = new Vector3(760f * Screen.width / 800f, fY, 0f);
-			Text(i.ToString("00") + ".CourseName", objPanel).transform.position = DesignPosition(new Vector3(600f * Screen.width / 800f, fY, 0f));
+			SpriteText sptName = Text(i.ToString("00") + ".CourseName", objPanel);
+			sptName.transform.position = DesignPosition(new Vector3(600f * Screen.width / 800f, fY, 0f));
+			sptName.SetText(Define.BobInfo_Name[i]);
 		}
 		uc.m_objRecord = new GameObject[4];	// 0 server best, 1 local best, 2 standard record, 3 no local record
 		for (int i = 0; i < 4; i++)
@@ -403,7 +405,8 @@ public static class Scenes
 		Button("PackageExit", objDlg, objCm, "DlgPackageShopExit");
 
 		objDlg = cm.m_objBuyBob = Obj("DlgBuyBob", null, false);
-		cm.m_ubBobBuyButton = Enumerable.Range(0, 5).Select(i => Button(i + "_Bob", objDlg, objCm, "BuyBob")).ToArray();
+		// Indexed by sled kind; the red one (0) is the starting sled in slot 0 and is not sold (null).
+		cm.m_ubBobBuyButton = Enumerable.Range(0, 5).Select(i => i == 0 ? null : Button(i + "_Bob", objDlg, objCm, "BuyBob")).ToArray();
 		Button("BobShopExit", objDlg, objCm, "DlgBobShopExit");
 
 		objDlg = cm.m_objFreePass = Obj("DlgFreePass", null, false);
