@@ -62,20 +62,20 @@ public class BootTests
 	public void J24_SpriteCameraAndUiFollowTheScreenSize()
 	{
 		GameRun.Fresh();
-		Screen.SetSize(1280, 720);	// design size 640x384: x2, y1.875
+		Screen.SetSize(1280, 720);	// design size 640x480: x2, y1.5
 		HostPlayer.LoadScene(Scenes.LOADING_SCENE);
 		GameRun.Until(() => Application.loadedLevelName == Scenes.MAIN_SCENE && LoadingManager.m_LodingProcess == null, 5f);
 
 		SpriteCamera clsCam = LoadingManager.SpriteCamera();
 		AssertVector(new Vector3(640f, 360f, 0f), clsCam.transform.position);
 		Assert.Equal(360f, clsCam.GetComponent<Camera>().orthographicSize);
-		AssertVector(new Vector3(2f, 1.875f, 1f), GameRun.Get<SpriteText>("CoinInfo").transform.localScale);
+		AssertVector(new Vector3(2f, 1.5f, 1f), GameRun.Get<SpriteText>("CoinInfo").transform.localScale);
 
-		// The option page's phone mesh: built at design (512, 115.2), size 20.
+		// The option page's phone mesh: built at design (512, 144), size 20.
 		GameRun.Do("click 3.Option", "click 1.Control", "wait 0.1");	// tilt control: the phone mesh shows
 		Transform trsMesh = GameRun.Get<MeshUI>("PhoneStatus").transform;
 		AssertVector(new Vector3(1024f, 216f, 0f), trsMesh.position);
-		AssertVector(new Vector3(40f, 20f, 37.5f), trsMesh.localScale);
+		AssertVector(new Vector3(40f, 20f, 30f), trsMesh.localScale);
 	}
 
 	[Theory]
