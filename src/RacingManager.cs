@@ -216,7 +216,7 @@ public class RacingManager : MonoBehaviour {
 	}
 	
 	public void CheckPoint(bool isCheckPoint) {
-		if(m_clsRacingControl) {
+		if(m_isInit && m_clsRacingControl) {
 			m_clsRacingControl.CheckPoint(isCheckPoint);
 		}
 	}
