@@ -1733,7 +1733,7 @@ public class GameManager : MonoBehaviour
 		}
 		
 		// A restart takes one ticket unless the course is a membership course.
-		if( !CXMLManager.IsMembership(CXMLManager.m_nSelCourseID) )
+		if( !CXMLManager.IsMembership(m_nSelCourse) )
 		{
 			CXMLManager.SetTicketValue(-1);
 		}
@@ -2689,7 +2689,7 @@ public class GameManager : MonoBehaviour
 		}
 		
 		int nOptionValue = m_clsOption.m_nTipPlay;
-		if( nOptionValue >= 3 )
+		if( nOptionValue >= 4 )
 		{
 			return;
 		}
@@ -2701,7 +2701,7 @@ public class GameManager : MonoBehaviour
 					nOptionValue < 1 )
 			{
 				// Each tip shows once per run and is tracked by its bit in m_dwTipIndex. The tip
-				// option number hides tips at or above it, and a value of 3 or more hides every
+				// option number hides tips at or above it, and a value of 4 or more hides every
 				// tip.
 				if( 0 == (m_dwTipIndex & 1u) )
 				{
