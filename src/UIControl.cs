@@ -2624,6 +2624,8 @@ public class UIControl : MonoBehaviour
 		}
 		else
 		{
+			m_clsGameManager.m_eGameState = GAME_STATE.FINISH;
+			SetUIActive (m_clsGameManager.m_eGameState);
 			Define.SetActiveRecursively(m_objResultSuccess, true);
 			Define.SetActiveRecursively(m_objResultFail, false);
 		}
