@@ -94,7 +94,7 @@ internal static class Program
 				HostPlayer.Step();
 				break;
 			case "type":
-				Input.SetTyped(strRest);
+				Input.SetTyped(strRest.Replace("\\b", "\b"));	// \b: backspace
 				HostPlayer.Step();
 				break;
 			case "tilt":	// tilt to the right in g (-1..1): the gyro reads 10 per g
