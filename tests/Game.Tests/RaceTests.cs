@@ -185,7 +185,7 @@ public class RaceTests
 	public void J20_PauseFreezesAndContinueResumesAFailedRunFromTheContinueZone()
 	{
 		GameManager gm = Race();
-		GameRun.Do("press P");
+		GameRun.Do("click Pause");														// the pause button (P in the next test)
 		Assert.Equal(GAME_STATE.PAUSE, gm.m_eGameState);
 		Vector3 v3Pos = gm.m_trsMove.position;
 		string strTime = GameRun.Text("Text_24");
