@@ -74,6 +74,13 @@ public class RaceTests
 		Assert.True(GameRun.Get<UIControl>("UIGame").m_objCrashTop.activeSelf);		// crash flash on the sled view
 		Assert.Equal(TOUCH_STATE.TS_DOWN, GameRun.Get<CUIBase>("DisplaySpeed").GetButtonManualState());
 
+		GameRun.Do("click CameraMode");												// the real camera...
+		Assert.True(gm.m_objFocusCamera.activeSelf);
+		GameRun.Do("touch 09.Curve_02");												// ...gives way to the normal one in a high-camera zone
+		Assert.False(gm.m_objFocusCamera.activeSelf);
+		GameRun.Do("touch 10.End_01");
+		Assert.True(gm.m_objFocusCamera.activeSelf);
+
 		GameRun.Do("wait 1", "trigger FinishZone");
 		Assert.Equal(GAME_STATE.FINISH, gm.m_eGameState);
 		Assert.True(gm.m_isCourseSuccess);
