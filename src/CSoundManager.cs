@@ -68,14 +68,6 @@ public class CSoundManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// True while music is heard: one was asked for, the BGM switch is on and it is not paused.
-	/// </summary>
-	public bool IsPlayingBGM()
-	{
-		return m_nBGM >= 0 && m_isBGM_On && !m_isBGMPause;
-	}
-	
-	/// <summary>
 	/// The BGM switch on: the music asked for last (if any) is heard again.
 	/// </summary>
 	public void BGM_On()
@@ -178,14 +170,6 @@ public class CSoundManager : MonoBehaviour
 		{
 			csSound.m_isPause = isPause;
 		}
-	}
-	
-	/// <summary>
-	/// True while that effect sound (one-shot or loop) is heard.
-	/// </summary>
-	public bool IsPlaying(int nSoundID)
-	{
-		return m_listSound.Exists(csSound => csSound.m_nSoundID == nSoundID && !csSound.m_isPause);
 	}
 	
 	private CPlaySound FindSound(int nSoundID, bool isLoop)
