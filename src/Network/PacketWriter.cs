@@ -21,11 +21,6 @@ namespace Network
 			m_wMessageID = wMessageID;
 		}
 
-		public ushort MessageID
-		{
-			get { return m_wMessageID; }
-		}
-
 		public void WriteByte(byte bValue)
 		{
 			m_msBody.WriteByte(bValue);
