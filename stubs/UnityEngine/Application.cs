@@ -15,7 +15,6 @@ namespace UnityEngine
 	/// </summary>
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
 	}
 

@@ -38,11 +38,6 @@ namespace UnityEngine
 		{
 			return m_objGameObject.GetComponentsInChildren<T>(includeInactive);
 		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			m_objGameObject.SendMessage(methodName, value);
-		}
 	}
 
 	public class Behaviour : Component

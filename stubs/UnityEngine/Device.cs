@@ -18,12 +18,6 @@ namespace UnityEngine
 	{
 		private static System.Random s_random = new System.Random();
 
-		/// <summary>Setting the seed makes the following numbers repeatable.</summary>
-		public static int seed
-		{
-			set { s_random = new System.Random(value); }
-		}
-
 		/// <summary>An int in min..max-1 (min when max &lt;= min).</summary>
 		public static int Range(int min, int max)
 		{

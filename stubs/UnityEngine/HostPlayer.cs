@@ -116,7 +116,6 @@ namespace UnityEngine
 				s_asyncLoad = null;
 				LoadScene(s_strAsyncScene);
 				async.progress = 1f;
-				async.isDone = true;
 			}
 			Input.EndFrame();
 		}

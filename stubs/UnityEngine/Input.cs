@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		Escape = 27,
 		Space = 32,
-		F = 102,
 		P = 112,
 		DownArrow = 274,
 		RightArrow = 275,
