@@ -207,7 +207,7 @@ internal static class Program
 		if (isEnter)
 		{
 			ContactPoint[] contacts = szParts.Select(strPart => new ContactPoint(
-				Scenes.m_colSled.GetComponentsInChildren<Collider>(true).First(c => c.name == strPart), colPiece)).ToArray();
+				Scenes.m_colSled.GetComponentsInChildren<Collider>(true).First(c => c.name == strPart))).ToArray();
 			HostPlayer.Deliver(objEffect, "OnCollisionEnter", new Collision(colPiece, contacts));
 		}
 		else

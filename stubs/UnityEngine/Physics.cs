@@ -183,13 +183,11 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		public ContactPoint(Collider thisCollider, Collider otherCollider)
+		public ContactPoint(Collider thisCollider)
 		{
 			this.thisCollider = thisCollider;
-			this.otherCollider = otherCollider;
 		}
 
 		public Collider thisCollider { get; private set; }
-		public Collider otherCollider { get; private set; }
 	}
 }
