@@ -285,7 +285,6 @@ public class GameServer
 	private PacketWriter RecordReg(ServerSession clsSession, PacketReader clsPacket)
 	{
 		ServerRecord clsRecord = new ServerRecord();
-		clsRecord.m_strIdentity = clsSession.m_strIdentity;
 		clsRecord.m_strName = clsPacket.ReadString();
 		clsRecord.m_nCourse = clsPacket.ReadInt();
 		clsRecord.m_dwRecord = clsPacket.ReadUInt();

@@ -5,7 +5,6 @@
 /// </summary>
 public class ServerRecord
 {
-	public string	m_strIdentity = string.Empty;	// identity of the session that registered it
 	public string	m_strName = string.Empty;
 	public int		m_nCourse;
 	public uint		m_dwRecord;				// milliseconds
