@@ -324,7 +324,7 @@ public class NetManager : MonoBehaviour
 		CServerRank clsRank = new CServerRank();
 		clsRank.m_szRegName = clsPacket.ReadString();
 		clsRank.m_dwRecord = (int)clsPacket.ReadUInt();
-		clsRank.m_dwSpeed = (int)clsPacket.ReadUInt();
+		clsPacket.ReadUInt();		// speed: no page shows it
 		clsRank.m_dwChkTime1 = (int)clsPacket.ReadUInt();
 		clsRank.m_dwChkTime2 = (int)clsPacket.ReadUInt();
 		clsRank.m_dwChkTime3 = (int)clsPacket.ReadUInt();
