@@ -1,15 +1,12 @@
 // Stand-in for the device and billing bridge plug-in (the Android side of the game). The device's
 // region is a settable value; a purchase answers unpaid, through CourseManager's purchase-fail
-// callback, unless a test's own call sets AnswerPaid.
+// callback.
 using UnityEngine;
 
 public static class AndroidManager
 {
 	/// <summary>The device's region, as an ISO 3166 numeric code (410 = Korea).</summary>
 	public static uint NationCode = Define.NATION_CODE_KR;
-
-	/// <summary>Tests only: when set, a purchase answers paid through the success callback.</summary>
-	public static bool AnswerPaid = false;
 
 	/// <summary>
 	/// Reads the device's region.
@@ -35,7 +32,7 @@ public static class AndroidManager
 
 	/// <summary>
 	/// Answers the purchase to the object holding CourseManager: purchaseFailEvent with the
-	/// reason, or, when a test set AnswerPaid, purchaseSucceededEvent.
+	/// reason.
 	/// </summary>
 	public static void purchaseItem(string strSKU)
 	{
@@ -45,13 +42,6 @@ public static class AndroidManager
 			Debug.Log("AndroidManager purchaseItem " + strSKU + ": no CourseManager to answer");
 			return;
 		}
-		if (AnswerPaid)
-		{
-			clsCourse.purchaseSucceededEvent(strSKU, "0#Test_" + strSKU, "Purchased");
-		}
-		else
-		{
-			clsCourse.gameObject.SendMessage("purchaseFailEvent", "Billing unavailable: " + strSKU + " not paid");
-		}
+		clsCourse.gameObject.SendMessage("purchaseFailEvent", "Billing unavailable: " + strSKU + " not paid");
 	}
 }
