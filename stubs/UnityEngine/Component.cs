@@ -42,15 +42,5 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		private bool m_isEnabled = true;
-
-		/// <summary>
-		/// A disabled behaviour gets no Start, Update, FixedUpdate, LateUpdate or OnGUI.
-		/// </summary>
-		public bool enabled
-		{
-			get { return m_isEnabled; }
-			set { m_isEnabled = value; }
-		}
 	}
 }

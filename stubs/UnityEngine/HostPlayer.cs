@@ -77,7 +77,7 @@ namespace UnityEngine
 			{
 				s_isBuilding = false;
 			}
-			foreach (MonoBehaviour clsBehaviour in ActiveBehaviours(false))
+			foreach (MonoBehaviour clsBehaviour in ActiveBehaviours())
 			{
 				Awake(clsBehaviour);
 			}
@@ -334,10 +334,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The behaviours of live objects active in the hierarchy (enabled ones only if asked),
+		/// The behaviours of live objects active in the hierarchy,
 		/// taken as a list so that the messages may add or remove objects.
 		/// </summary>
-		private static List<MonoBehaviour> ActiveBehaviours(bool isEnabledOnly)
+		private static List<MonoBehaviour> ActiveBehaviours()
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
 			foreach (GameObject obj in s_listObjects)
@@ -349,7 +349,7 @@ namespace UnityEngine
 				foreach (Component c in obj.m_listComponents)
 				{
 					MonoBehaviour clsBehaviour = c as MonoBehaviour;
-					if (clsBehaviour != null && (!isEnabledOnly || clsBehaviour.enabled))
+					if (clsBehaviour != null)
 					{
 						list.Add(clsBehaviour);
 					}
@@ -360,7 +360,7 @@ namespace UnityEngine
 
 		private static bool IsLive(MonoBehaviour clsBehaviour)
 		{
-			return !clsBehaviour.m_isDestroyed && clsBehaviour.enabled && clsBehaviour.gameObject.activeInHierarchy;
+			return !clsBehaviour.m_isDestroyed && clsBehaviour.gameObject.activeInHierarchy;
 		}
 
 		private static void Awake(MonoBehaviour clsBehaviour)
@@ -373,10 +373,10 @@ namespace UnityEngine
 			CallMessage(clsBehaviour, "Awake");
 		}
 
-		/// <summary>Start for every awoken, enabled, active behaviour that has not had it.</summary>
+		/// <summary>Start for every awoken, active behaviour that has not had it.</summary>
 		private static void StartPass()
 		{
-			foreach (MonoBehaviour clsBehaviour in ActiveBehaviours(true))
+			foreach (MonoBehaviour clsBehaviour in ActiveBehaviours())
 			{
 				if (clsBehaviour.m_isAwoken && !clsBehaviour.m_isStarted && IsLive(clsBehaviour))
 				{
@@ -386,10 +386,10 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>A frame message to every started, enabled behaviour still live when its turn comes.</summary>
+		/// <summary>A frame message to every started behaviour still live when its turn comes.</summary>
 		private static void SendToAll(string message)
 		{
-			foreach (MonoBehaviour clsBehaviour in ActiveBehaviours(true))
+			foreach (MonoBehaviour clsBehaviour in ActiveBehaviours())
 			{
 				if (clsBehaviour.m_isStarted && IsLive(clsBehaviour))
 				{
