@@ -421,30 +421,8 @@ public class NetManager : MonoBehaviour
 		}
 		PostEvent(tcpClient, EVENT_CONNECT, true, null);
 
-		PacketBuffer clsBuffer = new PacketBuffer();
-		byte[] arrRead = new byte[4096];
-		try
-		{
-			NetworkStream nsStream = tcpClient.GetStream();
-			while (true)
-			{
-				int nRead = nsStream.Read(arrRead, 0, arrRead.Length);
-				if (nRead <= 0)
-					break;
-
-				clsBuffer.Append(arrRead, nRead);
-
-				PacketReader clsPacket;
-				while (clsBuffer.TryGet(out clsPacket))
-				{
-					PostEvent(tcpClient, EVENT_PACKET, false, clsPacket);
-				}
-			}
-		}
-		catch (Exception)
-		{
-			// Closed by _ServerDisconnect or by the server.
-		}
+		// Until _ServerDisconnect or the server closes the socket.
+		PacketBuffer.ReadAll(tcpClient, clsPacket => PostEvent(tcpClient, EVENT_PACKET, false, clsPacket));
 		PostEvent(tcpClient, EVENT_CLOSED, false, null);
 	}
 

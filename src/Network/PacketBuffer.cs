@@ -1,5 +1,6 @@
 using System;
 using System.Buffers.Binary;
+using System.Net.Sockets;
 
 namespace Network
 {
@@ -44,6 +45,38 @@ namespace Network
 
 			clsPacket = new PacketReader(wMessageID, arrBody);
 			return true;
+		}
+
+		/// <summary>
+		/// Reads the connection until either side closes it, handing on each whole message as it comes
+		/// (the client's and the server stand-in's read loop).
+		/// </summary>
+		public static void ReadAll(TcpClient tcpClient, Action<PacketReader> onPacket)
+		{
+			PacketBuffer clsBuffer = new PacketBuffer();
+			byte[] arrRead = new byte[4096];
+			try
+			{
+				NetworkStream nsStream = tcpClient.GetStream();
+				while (true)
+				{
+					int nRead = nsStream.Read(arrRead, 0, arrRead.Length);
+					if (nRead <= 0)
+						break;
+
+					clsBuffer.Append(arrRead, nRead);
+
+					PacketReader clsPacket;
+					while (clsBuffer.TryGet(out clsPacket))
+					{
+						onPacket(clsPacket);
+					}
+				}
+			}
+			catch (Exception)
+			{
+				// The socket was closed by either side.
+			}
 		}
 	}
 }

@@ -67,30 +67,7 @@ internal class ServerSession
 
 	private void ReceiveLoop()
 	{
-		PacketBuffer clsBuffer = new PacketBuffer();
-		byte[] arrRead = new byte[4096];
-		try
-		{
-			while (true)
-			{
-				int nRead = m_nsStream.Read(arrRead, 0, arrRead.Length);
-				if (nRead <= 0)
-					break;
-
-				clsBuffer.Append(arrRead, nRead);
-
-				PacketReader clsPacket;
-				while (clsBuffer.TryGet(out clsPacket))
-				{
-					m_clsServer.HandlePacket(this, clsPacket);
-				}
-			}
-		}
-		catch (Exception)
-		{
-			// The socket was closed by either side.
-		}
-
+		PacketBuffer.ReadAll(m_tcpClient, clsPacket => m_clsServer.HandlePacket(this, clsPacket));
 		Close();
 		m_clsServer.RemoveSession(this);
 	}
