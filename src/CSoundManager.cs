@@ -18,8 +18,6 @@ public class CSoundManager : MonoBehaviour
 	/// <summary>The music last asked for (-1 none). It is heard while the BGM switch is on.</summary>
 	public int		m_nBGM				= -1;
 	
-	private bool	m_isBGMPause		= false;
-	
 	private class CPlaySound
 	{
 		public int		m_nSoundID;
@@ -58,13 +56,11 @@ public class CSoundManager : MonoBehaviour
 		}
 		
 		m_nBGM = nBGM;
-		m_isBGMPause = false;
 	}
 	
 	public void StopBGM()
 	{
 		m_nBGM = -1;
-		m_isBGMPause = false;
 	}
 	
 	/// <summary>
@@ -159,13 +155,10 @@ public class CSoundManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Pauses (or resumes) the music and every effect sound playing now. Sounds started while
-	/// paused play as usual.
+	/// Pauses (or resumes) every effect sound playing now. Sounds started while paused play as usual.
 	/// </summary>
 	public void PauseAllSound(bool isPause)
 	{
-		m_isBGMPause = isPause && m_nBGM >= 0;
-		
 		foreach( CPlaySound csSound in m_listSound )
 		{
 			csSound.m_isPause = isPause;
