@@ -101,17 +101,7 @@ public class CSoundManager : MonoBehaviour
 			return;
 		}
 		
-		CPlaySound csSound = FindSound(nSoundID, false);
-		if( null == csSound )
-		{
-			csSound = new CPlaySound();
-			csSound.m_nSoundID = nSoundID;
-			csSound.m_isLoop = false;
-			m_listSound.Add(csSound);
-		}
-		
-		csSound.m_fRemainTime = m_fSoundLength;
-		csSound.m_isPause = false;
+		StartSound(nSoundID, false).m_fRemainTime = m_fSoundLength;
 	}
 	
 	public void StopSound(int nSoundID)
@@ -129,16 +119,7 @@ public class CSoundManager : MonoBehaviour
 			return;
 		}
 		
-		CPlaySound csSound = FindSound(nSoundID, true);
-		if( null == csSound )
-		{
-			csSound = new CPlaySound();
-			csSound.m_nSoundID = nSoundID;
-			csSound.m_isLoop = true;
-			m_listSound.Add(csSound);
-		}
-		
-		csSound.m_isPause = false;
+		StartSound(nSoundID, true);
 	}
 	
 	public void StopLoopSound(int nSoundID)
@@ -163,6 +144,24 @@ public class CSoundManager : MonoBehaviour
 		{
 			csSound.m_isPause = isPause;
 		}
+	}
+	
+	/// <summary>
+	/// The playing sound of that id and kind, added if there is none, and not paused.
+	/// </summary>
+	private CPlaySound StartSound(int nSoundID, bool isLoop)
+	{
+		CPlaySound csSound = FindSound(nSoundID, isLoop);
+		if( null == csSound )
+		{
+			csSound = new CPlaySound();
+			csSound.m_nSoundID = nSoundID;
+			csSound.m_isLoop = isLoop;
+			m_listSound.Add(csSound);
+		}
+		
+		csSound.m_isPause = false;
+		return csSound;
 	}
 	
 	private CPlaySound FindSound(int nSoundID, bool isLoop)
