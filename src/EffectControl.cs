@@ -307,15 +307,8 @@ public class EffectControl : EffectRender
 		{
 			GAME_STATE eGameState = m_clsGameManager.m_eGameState;
 			float fSpeed = m_clsGameManager.m_trsMove.rigidbody.velocity.magnitude;
-			if( isLand && fSpeed > m_fRunSoundSpeed && 
-				(eGameState == GAME_STATE.START || eGameState == GAME_STATE.PLAY) )
-			{
-				m_csSoundManager.PlayLoopSound(Define.SOUND_BOBRUN);
-			}
-			else
-			{
-				m_csSoundManager.StopLoopSound(Define.SOUND_BOBRUN);
-			}
+			SetRunSound(isLand && fSpeed > m_fRunSoundSpeed && 
+				(eGameState == GAME_STATE.START || eGameState == GAME_STATE.PLAY));
 		}
 		
 		uint dwEffectOn = GetEffectInfo();
@@ -390,10 +383,7 @@ public class EffectControl : EffectRender
 		
 		ShowEffect(0, false);
 		
-		if( m_csSoundManager )
-		{
-			m_csSoundManager.StopLoopSound(Define.SOUND_BOBRUN);
-		}
+		SetRunSound(false);
 	}
 	
 	//-------------------------------------------------------------------------------------
