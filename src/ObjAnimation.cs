@@ -12,11 +12,8 @@ public class ObjAnimation : MonoBehaviour
 	public float	m_fDefaultAniSpeed	= 1.0f;
 	public bool		m_isDefalutLoop		= true;
 	
-	/// <summary>Length in seconds of every clip not named in m_strAniName.</summary>
+	/// <summary>Length in seconds of every clip.</summary>
 	public float	m_fDefaultAniLength	= 1.0f;
-	/// <summary>Clips with their own length, in m_fAniLength at the same index.</summary>
-	public string[]	m_strAniName		= new string[0];
-	public float[]	m_fAniLength		= new float[0];
 	
 	/// <summary>The clip started last (kept after it ends or is stopped).</summary>
 	public string	m_szCurAniName		= string.Empty;
@@ -97,7 +94,7 @@ public class ObjAnimation : MonoBehaviour
 		
 		m_fAniTime += Time.deltaTime * m_fAniSpeed;
 		
-		float fLength = GetAniLength(m_szCurAniName);
+		float fLength = m_fDefaultAniLength;
 		if( m_fAniTime < fLength )
 		{
 			return;
@@ -124,18 +121,5 @@ public class ObjAnimation : MonoBehaviour
 		{
 			Start(strIdleAniName, string.Empty, true, string.Empty, false);
 		}
-	}
-	
-	private float GetAniLength(string strAniName)
-	{
-		for( int ii=0; ii<m_strAniName.Length && ii<m_fAniLength.Length; ++ii )
-		{
-			if( m_strAniName[ii] == strAniName )
-			{
-				return m_fAniLength[ii];
-			}
-		}
-		
-		return m_fDefaultAniLength;
 	}
 }
