@@ -224,10 +224,6 @@ public class NetManager : MonoBehaviour
 				break;
 			}
 
-			case Protocol.CS_BS_NETCHECK_ACK:
-				ServerReceive("NETCHECK_ACK");
-				break;
-
 			case Protocol.CS_BS_TOPRECORD_ACK:
 			{
 				int nCount = clsPacket.ReadInt();

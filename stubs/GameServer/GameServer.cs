@@ -125,9 +125,6 @@ public class GameServer
 				case Protocol.CS_BS_CONNECT_REQ:
 					clsAnswer = Login(clsSession, clsPacket);
 					break;
-				case Protocol.CS_BS_NETCHECK_REQ:
-					clsAnswer = new PacketWriter(Protocol.CS_BS_NETCHECK_ACK);
-					break;
 				case Protocol.CS_BS_TOPRECORD_REQ:
 					clsAnswer = TopRecord();
 					break;
