@@ -248,9 +248,6 @@ public class GameServer
 		string strIdentity = clsPacket.ReadString();
 		int nCourse = clsPacket.ReadInt();
 		uint dwRecord = clsPacket.ReadUInt();
-		uint dwSpeed = clsPacket.ReadUInt();
-		uint dwStar = clsPacket.ReadUInt();
-		uint dwBobKind = clsPacket.ReadUInt();
 
 		uint dwNationRank = 0;
 		uint dwWorldRank = 0;
