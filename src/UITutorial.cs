@@ -127,7 +127,7 @@ public class UITutorial : MonoBehaviour
 	/// <summary>
 	/// The help page's next button: closes the page and lets the lesson play on.
 	/// </summary>
-	void NextClick(object value)
+	void NextClick()
 	{
 		GameObject objSound = GameObject.Find("SoundManager");
 		if(objSound)
