@@ -64,10 +64,6 @@ namespace UnityEngine
 			{
 				obj.transform.root.gameObject.m_isKeptOnLoad = true;
 			}
-			else if (!ReferenceEquals(target, null))
-			{
-				target.m_isKeptOnLoad = true;
-			}
 		}
 
 		/// <summary>
