@@ -11,7 +11,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Calls the method of that name after the given simulated seconds (at the first frame
-		/// whose time reaches it). It runs even when the behaviour is disabled, as in Unity.
+		/// whose time reaches it).
 		/// </summary>
 		public void Invoke(string methodName, float time)
 		{
