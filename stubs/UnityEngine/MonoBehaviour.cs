@@ -29,7 +29,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			IEnumerator routine = (IEnumerator)method.Invoke(this, method.GetParameters().Length == 0 ? null : new object[] { null });
+			IEnumerator routine = (IEnumerator)method.Invoke(this, null);
 			return HostPlayer.StartCoroutine(this, routine, methodName);
 		}
 
