@@ -195,7 +195,7 @@ public static class Scenes
 		}
 		ui.m_ubExitBtn = Button("Exit", objFinish, objUI, "SceneExit");
 		ui.m_ubReplayBtn = Button("Replay", objFinish, objUI, "Replay");
-		s_ubNext = Button("Next", objFinish, null, "NextLevel");
+		s_ubNext = Button("Next", objSuccess, null, "NextLevel");
 		Button("PointInfo", objFinish, objUI, "PointInfo");
 		ui.m_objPointInfo = Obj("PointValue", objFinish);
 		ui.m_ubRestartBtn = Button("Restart", objFinish, objUI, "Restart");

@@ -221,8 +221,10 @@ public class RaceTests
 		GameRun.Do("wait 1.1", "click Next");
 		GameRun.Until(() => Application.loadedLevelName == "GameScene_01" && GameObject.Find("Ready") != null, 5f);
 		int nTicket = CXMLManager.GetTicketNo();
-		GameRun.Do("click Ready", "wait 4", "press P", "click PauseStop");				// course 1 has no pass
-		GameRun.Do("wait 1.1", "click Restart");
+		GameRun.Do("click Ready", "wait 4", "press P", "click PauseStop", "wait 1.1");	// course 1 has no pass
+		Assert.NotNull(GameObject.Find("Restart"));
+		Assert.Null(GameObject.Find("Next"));											// a failed run offers no next course
+		GameRun.Do("click Restart");
 		GameRun.Until(() => GameObject.Find("Ready") != null, 5f);
 		Assert.Equal("GameScene_01", Application.loadedLevelName);
 		Assert.Equal(nTicket - 1, CXMLManager.GetTicketNo());
