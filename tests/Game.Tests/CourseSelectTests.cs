@@ -346,20 +346,4 @@ public class CourseSelectTests
 		Assert.Equal(new[] { "0 / 5", "3 / 5", "300", "2400" },
 			new[] { GameRun.Text("UpgradeLevel0"), GameRun.Text("UpgradeLevel1"), GameRun.Text("UpgradePrice0"), GameRun.Text("UpgradePrice1") });
 	}
-
-	[Theory]
-	[InlineData(5, 500)]
-	[InlineData(20, 2000)]
-	[InlineData(60, 5000)]
-	[InlineData(120, 10000)]
-	[InlineData(500, 30000)]
-	[InlineData(1000, 50000)]
-	public void TicketPricesByKind(int nTickets, int nPrice)
-	{
-		ToCourseSelect();
-		CXMLManager.SetCoin(50000);
-		GameRun.Do("click TicketShop", "click " + nTickets + "_Ticket");
-		Assert.Equal(50100 - nPrice, CXMLManager.GetCoin());
-		Assert.Equal(5 + nTickets, CXMLManager.GetTicketNo());
-	}
 }

@@ -83,8 +83,8 @@ public class ServerTests
 		Deliver(clsPeer, Reward(2, 0, 0, null, null, "Protected"));
 		Assert.Equal(new byte[] { 0, 0, 1, 0, 2 }, clsPeer.m_listRewardAck);
 		Assert.False(NetManager._IsNetworkOK());
-		// The next scene load does not connect again; the course select shows the server's message.
-		GameRun.Do("click Start");
+		// Once the connection has ended, the next scene load does not connect again; the course select shows the server's message.
+		GameRun.Do("wait 1.5", "click Start");
 		GameRun.Until(() => Application.loadedLevelName == Scenes.COURSE_SCENE && GameRun.Get<SpriteText>("ServerText").Text == "Gift", 5f, true);
 		Assert.False(clsPeer.m_tcpListener.Pending());
 	}
