@@ -1,5 +1,4 @@
 // Race jobs J16-J21: a race of course 0 played as the player would, from the course select.
-using System.Collections;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,10 +6,9 @@ using Xunit;
 public class RaceTests
 {
 	/// <summary>Boots, starts course 0 from the course select (with or without a ghost), and rides into PLAY.</summary>
-	internal static GameManager Race(bool isGhost = false, string strServerIP = "", int nServerPort = 0, System.Action arrange = null)
+	internal static GameManager Race(bool isGhost = false, string strServerIP = "", int nServerPort = 0)
 	{
 		GameRun.Boot(strServerIP, nServerPort);
-		arrange?.Invoke();
 		GameRun.Do("click Start");
 		GameRun.Until(() => Application.loadedLevelName == Scenes.COURSE_SCENE && LoadingManager.m_LodingProcess == null, 10f, true);
 		GameRun.Do("wait 1", "click 4.Start", "wait 1", isGhost ? "click GhostAccept" : "click GhostSkip");
@@ -153,39 +151,25 @@ public class RaceTests
 		Assert.Equal(GAME_STATE.FINISH, gm.m_eGameState);
 	}
 
-	/// <summary>
-	/// The shipped ghosts hold four PLAY frames and play one frame a physics step, so the test gives each ghost kind
-	/// a run of 150 steps (3 s) along the shipped path, written by the game's own writer into the test's data folder.
-	/// </summary>
-	static void WriteGhosts()
-	{
-		ArrayList alShipped = new XMLRacingData().LoadFileData(0, 0);
-		ReplayData first = (ReplayData)alShipped[0], last = (ReplayData)alShipped[alShipped.Count - 1];
-		ArrayList alRun = new ArrayList();
-		for (int i = 0; i <= 150; i++)
-		{
-			alRun.Add(new ReplayData { m_nRecordTime = first.m_nRecordTime + 20 * i, m_rotReplayRotation = first.m_rotReplayRotation,
-				m_v3ReplayPosition = first.m_v3ReplayPosition + (last.m_v3ReplayPosition - first.m_v3ReplayPosition) * (i / 150f),
-				m_fDistance = last.m_fDistance * i / 150f, m_strReplayAniName = "RideIdle", m_eGameState = i < 150 ? GAME_STATE.PLAY : GAME_STATE.FINISH });
-		}
-		for (int k = 0; k < 5; k++) new XMLRacingData().SaveRacingData(alRun, 0, k);
-	}
-
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
-	public void J19_GhostRunPlaysBesideTheSledAndTheFinishReportsWinOrLoss(bool isWin)
+	public void J19_ShippedGhostRidesBesideTheSledAndTheFinishReportsWinOrLoss(bool isWin)
 	{
-		GameManager gm = Race(true, "", 0, WriteGhosts);
-		Transform trsGhost = GameRun.Get<MeshRenderer>("Racer").transform;
-		GameRun.Do("wait 1");
-		Assert.True(trsGhost.gameObject.activeSelf);									// the ghost rides beside, a second down its run
-		Assert.True(GameObject.Find("ShadowPos") != null);
-		GameRun.Do(isWin ? "trigger FinishZone" : "wait 3");							// ahead of the ghost's finish, or after it
+		GameManager gm = Race(true);
+		GameRun.Do("wait 0.5");
+		Assert.True(GameRun.Get<MeshRenderer>("Racer").gameObject.activeSelf);			// the drawn ghost rides beside
+		Assert.NotNull(GameObject.Find("ShadowPos"));
+		if (!isWin)
+		{
+			GameRun.Do("wait 3");														// past the slowest ghost's finish (2.8 s)
+			Assert.Null(GameObject.Find("ShadowPos"));									// the loss hides the ghost's marker...
+		}
+		GameRun.Do("trigger FinishZone");												// ...and a finish after it reports no win
+		Assert.Equal(GAME_STATE.FINISH, gm.m_eGameState);
 		Assert.Equal(isWin ? Define.STRING_RACINGWIN + Define.GHOSTWIN_COIN[CXMLManager.m_nRacingID] + Define.STRING_COINS : "",
 			GameRun.Text("Text_28"));
-		Assert.Equal(100 + (isWin ? Define.Finish_Point[0] + Define.GHOSTWIN_COIN[CXMLManager.m_nRacingID] : 0), CXMLManager.GetCoin());
-		Assert.Equal(isWin ? GAME_STATE.FINISH : GAME_STATE.PLAY, gm.m_eGameState);
+		Assert.Equal(100 + Define.Finish_Point[0] + (isWin ? Define.GHOSTWIN_COIN[CXMLManager.m_nRacingID] : 0), CXMLManager.GetCoin());
 	}
 
 	[Fact]
