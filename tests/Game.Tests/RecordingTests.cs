@@ -37,8 +37,10 @@ public class RecordingTests
 		Assert.All(arrLesson, d => Assert.Equal(GAME_STATE.PLAY, d.m_eGameState));
 		ReplayData[] arrCoin = Frames(new EventPlayData().LoadFileData("CoinData_00"));	// one frame a 0.5 s while Space is held
 		Assert.Equal(3, arrCoin.Length);
-		ReplayData[] arrGhost = Frames(new XMLRacingData().LoadFileData(0, GameRun.Get<GameManager>("GameManager0").m_nBobKind));
-		Assert.True(arrGhost.Length > 5);
+		int nBobKind = GameRun.Get<GameManager>("GameManager0").m_nBobKind;
+		ReplayData[] arrGhost = Frames(new XMLRacingData().LoadFileData(0, nBobKind));
+		string strGhost = "RacingData_00_" + nBobKind + ".xml";									// the run written over the shipped ghost
+		Assert.NotEqual(File.ReadAllText(Path.Combine(Program.FindResources(), strGhost)), File.ReadAllText(Path.Combine(strData, "Resources", strGhost)));
 		Assert.Equal(GAME_STATE.PLAY, arrGhost.First().m_eGameState);
 		Assert.Equal(GAME_STATE.FINISH, arrGhost.Last().m_eGameState);
 		ReplayData[] arrZone = Frames(new EventPlayData().LoadFileData("ReplayZone_1"));	// the title event's zone 1: 01.Start..01.End
