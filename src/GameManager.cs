@@ -187,12 +187,14 @@ public class GameManager : MonoBehaviour
 	private Vector3 m_v3PausePos = new Vector3(0, 0, 0);
 	private Quaternion m_v3PauseRot = new Quaternion();
 	private Vector3 m_v3PauseSpeed = new Vector3(0, 0, 0);
+	private float m_fPauseDrag = 0.0f;
 	
 	public int m_nGainPoint = 0;
 	
 	private bool m_isCrashing = false;
 	private byte m_bBobWeight = 0;
 	private GAME_STATE m_eTipGameState = GAME_STATE.PLAY;
+	private GAME_STATE m_ePauseGameState = GAME_STATE.PLAY;
 	private uint m_unTipProcess = 0;
 	private int m_nTipTextNo = 0;
 	private int m_nTipTextCount = 1;
@@ -2577,6 +2579,7 @@ public class GameManager : MonoBehaviour
 			return;
 		}
 		
+		m_ePauseGameState = m_eGameState;
 		m_eGameState = GAME_STATE.PAUSE;
 		m_clsUI.SetPauseUI(true);
 		
@@ -2589,7 +2592,7 @@ public class GameManager : MonoBehaviour
 		// resuming, until PauseInit clears it.
 		m_isCoursePause = true;
 		
-		m_eGameState = GAME_STATE.PLAY;
+		m_eGameState = m_ePauseGameState;
 		m_clsUI.SetPauseUI( false );
 		m_objMainChar.GetComponent<ObjAnimation>().Pause( false );
 		PauseFunction(false);
@@ -2648,8 +2651,9 @@ public class GameManager : MonoBehaviour
 				m_v3PausePos = m_trsMove.position;
 				m_v3PauseRot = m_trsMove.rotation;
 				m_v3PauseSpeed = m_trsMove.rigidbody.velocity;
+				m_fPauseDrag = m_trsMove.rigidbody.drag;
 				// Very high drag plus Sleep holds the body still while paused. Resuming restores
-				// m_fAirDrag and the velocity saved here.
+				// the drag and the velocity saved here.
 				m_trsMove.rigidbody.drag = 10000.0f;
 				m_trsMove.rigidbody.Sleep();
 			}
@@ -2673,7 +2677,7 @@ public class GameManager : MonoBehaviour
 					m_csSoundManager.PauseAllSound(false);
 				}
 				
-				m_trsMove.rigidbody.drag = m_fAirDrag;
+				m_trsMove.rigidbody.drag = m_fPauseDrag;
 				m_trsMove.rigidbody.velocity = m_v3PauseSpeed;
 				m_trsMove.rigidbody.WakeUp();
 			}

@@ -70,11 +70,13 @@ public class RacingManager : MonoBehaviour {
 		if(m_isInit && m_clsGameManager && !m_isSaveDevelop) {
 			m_eMainGameState = m_clsGameManager.m_eGameState; //상태체크
 			
-			if(m_eOldMainGameState != m_eMainGameState && m_eMainGameState == GAME_STATE.PLAY) {
+			// A racer that has already finished stays finished: a pause, or a continue after it,
+			// does not start it again.
+			if(m_eOldMainGameState != m_eMainGameState && m_eMainGameState == GAME_STATE.PLAY && m_eRacingGameState != GAME_STATE.FINISH) {
 				RacingStart();
 			}
 			
-			if(m_eOldMainGameState != m_eMainGameState && m_eMainGameState == GAME_STATE.PAUSE) {
+			if(m_eOldMainGameState != m_eMainGameState && m_eMainGameState == GAME_STATE.PAUSE && m_eRacingGameState != GAME_STATE.FINISH) {
 				RacingPause();
 			}
 			

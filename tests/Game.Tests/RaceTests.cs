@@ -164,6 +164,7 @@ public class RaceTests
 		{
 			GameRun.Do("wait 3");														// past the slowest ghost's finish (2.8 s)
 			Assert.Null(GameObject.Find("ShadowPos"));									// the loss hides the ghost's marker...
+			GameRun.Do("press P", "wait 0.6", "click PauseContinue");					// ...a pause does not restart the ghost...
 		}
 		GameRun.Do("trigger FinishZone");												// ...and a finish after it reports no win
 		Assert.Equal(GAME_STATE.FINISH, gm.m_eGameState);
@@ -202,6 +203,8 @@ public class RaceTests
 		GameManager gm = Race();
 		GameRun.Do("trigger FinishZone");
 		GameRun.Until(() => GameObject.Find("ResultSuccess") != null, 30f);
+		GameRun.Do("press P", "wait 0.6", "click PauseContinue", "wait 1");				// a pause on the result screen resumes it
+		Assert.Equal(GAME_STATE.FINISH, gm.m_eGameState);
 		GameRun.Do("wait 1.1", "click Next");
 		GameRun.Until(() => Application.loadedLevelName == "GameScene_01" && GameObject.Find("Ready") != null, 5f);
 		int nTicket = CXMLManager.GetTicketNo();
