@@ -64,7 +64,11 @@ public class RacingControl : MonoBehaviour
                             m_clsRacingManager.m_isSaveDevelop = false;
                         }
                     }
-                    m_eGameState = eGameState;
+                    // With user recording on too, the user block below keeps the previous state.
+                    if (!m_clsRacingManager.m_isSaveUser)
+                    {
+                        m_eGameState = eGameState;
+                    }
                 }
 
                 if (m_clsRacingManager.m_isSaveUser)
@@ -186,8 +190,8 @@ public class RacingControl : MonoBehaviour
 
             // Each frame is written as "position/rotation/state/distance/00#". For example, a
             // state of PLAY is written as its byte value, and '#' separates frames.
-            m_strUserRacingData += csReplayData.m_v3ReplayPosition.ToString() + "/";        // Vector3 值
-            m_strUserRacingData += csReplayData.m_rotReplayRotation.ToString() + "/";       // Quaternion 
+            m_strUserRacingData += csReplayData.m_v3ReplayPosition.ToString("G") + "/";     // Vector3 值
+            m_strUserRacingData += csReplayData.m_rotReplayRotation.ToString("G") + "/";    // Quaternion 
             m_strUserRacingData += ((byte)(int)csReplayData.m_eGameState).ToString() + "/"; // GAME_STATE Byte 값
             m_strUserRacingData += csReplayData.m_fDistance.ToString() + "/";               // float값 변환
             m_strUserRacingData += "00#";
@@ -207,11 +211,12 @@ public class RacingControl : MonoBehaviour
     /// </summary>
     public void CheckPoint(bool isCheckPoint)
     {
+        ArrayList alSaveData = m_clsRacingManager.m_isSaveDevelop ? m_alRacingData : m_alUserRacingData;
         if (isCheckPoint)
         {
             if (m_clsRacingManager.m_isSaveDevelop || m_clsRacingManager.m_isSaveUser)
             {
-                m_nCheckPoint = m_alRacingData.Count;
+                m_nCheckPoint = alSaveData.Count;
             }
             else
             {
@@ -226,9 +231,9 @@ public class RacingControl : MonoBehaviour
 
             if (m_clsRacingManager.m_isSaveDevelop || m_clsRacingManager.m_isSaveUser)
             {
-                if (m_alRacingData.Count > m_nCheckPoint)
+                if (alSaveData.Count > m_nCheckPoint)
                 {
-                    m_alRacingData.RemoveRange(m_nCheckPoint, m_alRacingData.Count - m_nCheckPoint);
+                    alSaveData.RemoveRange(m_nCheckPoint, alSaveData.Count - m_nCheckPoint);
                 }
             }
             else

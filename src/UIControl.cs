@@ -771,7 +771,7 @@ public class UIControl : MonoBehaviour
 			}
 
 			// The restart button is re-enabled after a 1 s delay, which keeps a tap carried over
-			// from the race from restarting at once.
+			// from the race from restarting at once. PointValue cancels it when the coins are short.
 			m_ubRestartBtn.SetUseStatus (false);
 			Invoke ("RestartBtnActive", 1.0f);
 			break;
@@ -2694,6 +2694,7 @@ public class UIControl : MonoBehaviour
 			else
 			{
 				m_ubRestartBtn.SetUseStatus(false);
+				CancelInvoke("RestartBtnActive");
 			}
 		}
 

@@ -282,6 +282,11 @@ namespace UnityEngine
 			s_listInvokes.Add(new InvokeTimer { m_clsOwner = owner, m_strMethod = methodName, m_fDueTime = Time.time + time });
 		}
 
+		internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+		{
+			s_listInvokes.RemoveAll(t => t.m_clsOwner == owner && t.m_strMethod == methodName);
+		}
+
 		/// <summary>
 		/// Runs the coroutine up to its first yield at once, as Unity does. It cannot start on an
 		/// inactive object.

@@ -122,7 +122,12 @@ namespace UnityEngine
 
 		public override string ToString()
 		{
-			return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ")";
+			return ToString("F1");
+		}
+
+		public string ToString(string format)
+		{
+			return "(" + x.ToString(format) + ", " + y.ToString(format) + ", " + z.ToString(format) + ")";
 		}
 	}
 
@@ -298,7 +303,12 @@ namespace UnityEngine
 
 		public override string ToString()
 		{
-			return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ", " + z.ToString("F1") + ", " + w.ToString("F1") + ")";
+			return ToString("F1");
+		}
+
+		public string ToString(string format)
+		{
+			return "(" + x.ToString(format) + ", " + y.ToString(format) + ", " + z.ToString(format) + ", " + w.ToString(format) + ")";
 		}
 	}
 

@@ -18,6 +18,12 @@ namespace UnityEngine
 			HostPlayer.AddInvoke(this, methodName, time);
 		}
 
+		/// <summary>Drops this behaviour's pending Invoke calls of that name.</summary>
+		public void CancelInvoke(string methodName)
+		{
+			HostPlayer.CancelInvoke(this, methodName);
+		}
+
 		/// <summary>
 		/// Starts the IEnumerator method of that name; StopCoroutine(name) stops it.
 		/// </summary>

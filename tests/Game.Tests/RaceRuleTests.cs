@@ -1,4 +1,5 @@
 // Rules the race jobs rest on: the local ranking, lap differences, coin amounts, the continue offer, the restart ticket.
+using System.Collections;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -79,6 +80,40 @@ public class RaceRuleTests
 		Assert.Equal(GAME_STATE.FINISH, gm.m_eGameState);
 		Assert.False(gm.m_isCourseSuccess);
 		Assert.NotNull(GameObject.Find("ResultFail"));
+	}
+
+	[Fact]
+	public void UserRecordingRewindsToTheContinueZoneAndKeepsItsPrecision()
+	{
+		RaceTests.Race(true);															// a ghost race: the racing control runs
+		RacingManager clsRacing = GameRun.Get<RacingManager>("RacingManager");
+		clsRacing.m_isSaveUser = true;													// as a scene sets it
+		ArrayList alUser = Private<ArrayList>(clsRacing.m_clsRacingControl, "m_alUserRacingData");
+		GameRun.Do("wait 0.2", "trigger 1.Check", "trigger 1.Continue");
+		int nMark = alUser.Count;
+		GameRun.Do("wait 1", "trigger Mountain", "wait 0.5", "click PauseContinue");
+		Assert.InRange(alUser.Count, nMark, nMark + 2);									// the frames after the zone are dropped
+		GameRun.Do("trigger FinishZone", "wait 0.1");
+		string[] szFirst = Private<string>(clsRacing.m_clsRacingControl, "m_strUserRacingData").Split('/');
+		float[] fRotation = szFirst[1].Trim('(', ')').Split(", ").Select(float.Parse).ToArray();
+		Assert.InRange(fRotation.Sum(f => f * f), 0.999f, 1.001f);						// a unit quaternion, not rounded to 0.1
+	}
+
+	[Fact]
+	public void RestartStaysOffWithoutTheCoinsOfTheGhostAboveCourse4()
+	{
+		GameRun.Boot();
+		CXMLManager.m_nRacingID = 3;													// 250 coins; the player has 100
+		HostPlayer.LoadScene(Scenes.GameSceneName(5));
+		GameRun.Do("click Ready", "wait 4", "press P", "click PauseStop", "wait 1.5");
+		Assert.True(GameRun.Get<CUIBase>("Restart").m_isNoUse);
+		GameRun.Do("click Restart", "wait 0.5");
+		Assert.NotNull(GameObject.Find("Restart"));										// no restart
+	}
+
+	static T Private<T>(object target, string strField)
+	{
+		return (T)target.GetType().GetField(strField, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(target);
 	}
 
 	[Theory]
