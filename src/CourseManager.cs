@@ -126,7 +126,7 @@ public class CourseManager : MonoBehaviour {
 		Invoke("ServerMsgCheck", 2f);			
 	}
 	
-	void FixedUpdate() {
+	void Update() {
 		if(Input.GetKeyUp(KeyCode.Escape)) {
 			switch(m_bDlgKind) {
 				case 1:		DlgUpgradeExit();		break;
@@ -944,9 +944,9 @@ public class CourseManager : MonoBehaviour {
 			
 		case 3:
 			if(nRandom < 30)				nRacingID = 0;
-			else if(nRandom < 20)			nRacingID = 1;
-			else if(nRandom < 20)			nRacingID = 2;
-			else if(nRandom < 20)			nRacingID = 3;
+			else if(nRandom < 50)			nRacingID = 1;
+			else if(nRandom < 70)			nRacingID = 2;
+			else if(nRandom < 90)			nRacingID = 3;
 			else							nRacingID = 4;
 			break;
 			

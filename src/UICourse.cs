@@ -342,8 +342,9 @@ public class UICourse : MonoBehaviour
 
 		DisplayScollStatus ();
 
-		// If scrolls come in quick succession, several of these calls are pending at once, and the
-		// first one to run stops the clipping early.
+		// A scroll in quick succession replaces the pending call, so the clipping lasts until 0.5 s
+		// after the last one.
+		CancelInvoke ("HideCoursePanel");
 		Invoke ("HideCoursePanel", 0.5f);
 	}
 
@@ -854,8 +855,11 @@ public class UICourse : MonoBehaviour
 
 	void CallMyRank()
 	{
-		// Needs a DataManager; it is dereferenced with no check.
-		m_clsDataManager.m_clsMyRank.Clear();
+		// Without a DataManager (InitUI allows it) there is no rank to clear.
+		if (null != m_clsDataManager)
+		{
+			m_clsDataManager.m_clsMyRank.Clear();
+		}
 
 		if(NetManager._IsNetworkOK())
 		{

@@ -299,6 +299,21 @@ public class CourseSelectTests
 		GameRun.Until(() => Application.loadedLevelName == Scenes.GameSceneName(5), 3f);
 	}
 
+	[Fact]
+	public void GhostDrawFollowsTheSledsOddsAndAStartNeedsNoDataManager()
+	{
+		Boot();
+		GameObject.Find("DataManager").SetActive(false);	// a course scene with no DataManager, as InitUI allows
+		ClickStart();
+		CXMLManager.SetSelectBob(3);
+		GameObject objCourse = GameObject.Find("CourseManager");
+		int[] nDrawn = Enumerable.Range(0, 200).Select(i => { objCourse.SendMessage("GhostAccept"); return CXMLManager.m_nRacingID; }).Distinct().ToArray();
+		Assert.Equal(new[] { 0, 1, 2, 3, 4 }, nDrawn.OrderBy(n => n));		// the fourth sled meets every ghost
+
+		GameRun.Do("click 4.Start", "wait 1.1");
+		Assert.True(IsShown("GhostAccept"));
+	}
+
 	[Theory]
 	[InlineData(0, false, false)]	// past the last course reached, no pass
 	[InlineData(5, false, true)]	// reached
