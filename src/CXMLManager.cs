@@ -915,10 +915,13 @@ internal class CXMLManager
 			{
 				m_nTicket = 5;
 				m_nAutoTicketSecond = 0;
+				m_dbEndTime = nowDate.ToOADate();
 			}
 			else
 			{
 				m_nTicket += (int)nIncTicket;
+				// The time toward the next ticket counts from the last one granted.
+				m_dbEndTime = startDate.AddSeconds(nIncTicket * 480u).ToOADate();
 			}
 					
 			XmlNodeList nodeList = m_xmlBasicDoc.GetElementsByTagName("ImportData");
@@ -927,6 +930,7 @@ internal class CXMLManager
 				XmlAttributeCollection attributeCol = nodeList[0].Attributes;
 				
 				attributeCol["Ticket"].Value = m_nTicket.ToString();
+				attributeCol["EndTime"].Value = m_dbEndTime.ToString();
 			}
 			
 			SaveXMLData(m_szBasicData, m_xmlBasicDoc, m_xmlBasicDoc.GetType());

@@ -140,6 +140,9 @@ public class BootTests
 		Assert.Equal(nExpected, CXMLManager.GetTicketNo());
 		Assert.InRange(CXMLManager.GetRemainSecond(), nRemain, nRemain + 2);
 		Assert.Equal(nExpected.ToString(), Attribute(Path.Combine(strData, BASIC_FILE), "ImportData", "Ticket"));
+		CXMLManager.Init();																// a restart at once grants nothing more
+		Assert.Equal(nExpected, CXMLManager.GetTicketNo());
+		Assert.InRange(CXMLManager.GetRemainSecond(), nRemain, nRemain + 2);
 	}
 
 	/// <summary>EndTime as the game writes it (SetEndTime): an OLE date, some seconds ago.</summary>
