@@ -2,6 +2,7 @@ using UnityEngine;
 using System.IO;
 using System.Collections;                   // ArrayList
 using System.Xml;
+using System.Globalization;              // CultureInfo
 
 public class EventPlayData
 {
@@ -162,17 +163,17 @@ public class EventPlayData
 
             ReplayData playData = new ReplayData();
             playData.m_nRecordTime = int.Parse(subAttrCollection["RecordTime"].Value);
-            Vector3 v3Position = new Vector3(float.Parse(subAttrCollection["PositionX"].Value), float.Parse(subAttrCollection["PositionY"].Value), float.Parse(subAttrCollection["PositionZ"].Value));
+            Vector3 v3Position = new Vector3(float.Parse(subAttrCollection["PositionX"].Value, CultureInfo.InvariantCulture), float.Parse(subAttrCollection["PositionY"].Value, CultureInfo.InvariantCulture), float.Parse(subAttrCollection["PositionZ"].Value, CultureInfo.InvariantCulture));
             playData.m_v3ReplayPosition = v3Position;
-            Quaternion rotQuaternion = new Quaternion(float.Parse(subAttrCollection["RotationX"].Value), float.Parse(subAttrCollection["RotationY"].Value), float.Parse(subAttrCollection["RotationZ"].Value), float.Parse(subAttrCollection["RotationA"].Value));
+            Quaternion rotQuaternion = new Quaternion(float.Parse(subAttrCollection["RotationX"].Value, CultureInfo.InvariantCulture), float.Parse(subAttrCollection["RotationY"].Value, CultureInfo.InvariantCulture), float.Parse(subAttrCollection["RotationZ"].Value, CultureInfo.InvariantCulture), float.Parse(subAttrCollection["RotationA"].Value, CultureInfo.InvariantCulture));
             playData.m_rotReplayRotation = rotQuaternion;
-            playData.m_fSpeed = float.Parse(subAttrCollection["Speed"].Value);
+            playData.m_fSpeed = float.Parse(subAttrCollection["Speed"].Value, CultureInfo.InvariantCulture);
             playData.m_strReplayAniName = subAttrCollection["AniName"].Value;
             playData.m_nReplayAniFrame = int.Parse(subAttrCollection["ReplayAniFrame"].Value);
             playData.m_dwKeyInput = uint.Parse(subAttrCollection["KeyInput"].Value);
             playData.m_dwEffecOn = uint.Parse(subAttrCollection["EffecOn"].Value);
-            playData.m_fCharAngle = float.Parse(subAttrCollection["CharAngle"].Value);
-            playData.m_fDistance = float.Parse(subAttrCollection["Distance"].Value);
+            playData.m_fCharAngle = float.Parse(subAttrCollection["CharAngle"].Value, CultureInfo.InvariantCulture);
+            playData.m_fDistance = float.Parse(subAttrCollection["Distance"].Value, CultureInfo.InvariantCulture);
             // GameState is stored as the integer value of GAME_STATE.
             playData.m_eGameState = (GAME_STATE)(int.Parse(subAttrCollection["GameState"].Value));
 

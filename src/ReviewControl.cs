@@ -69,13 +69,14 @@ public class ReviewControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts at the first START frame. If none exists, the index runs past the list and throws.
+    /// Starts at the first START frame. If none exists, the index stops at the end of the list and
+    /// the review ends at its first step.
     /// </summary>
     private void SetStartDataMove()
     {
         m_nZoneStep = 0;
 
-        while (true)
+        while (m_nZoneStep < m_alReviewData.Count)
         {
             ReplayData csReplayData = (ReplayData)m_alReviewData[m_nZoneStep];
             if (csReplayData.m_eGameState == GAME_STATE.START)

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;                   // ArrayList
 using System.IO;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// Reads and writes the play-data files: tutorial lessons with their help pages, the review of a
@@ -104,20 +105,20 @@ public static class XMLPlayData
 			XmlElement elmData = xmlDoc.CreateElement("Data_" + i.ToString());
 
 			elmData.SetAttribute("RecordTime", csPlayData.m_nRecordTime.ToString());
-			elmData.SetAttribute("PositionX", csPlayData.m_v3ReplayPosition.x.ToString());
-			elmData.SetAttribute("PositionY", csPlayData.m_v3ReplayPosition.y.ToString());
-			elmData.SetAttribute("PositionZ", csPlayData.m_v3ReplayPosition.z.ToString());
-			elmData.SetAttribute("RotationX", csPlayData.m_rotReplayRotation.x.ToString());
-			elmData.SetAttribute("RotationY", csPlayData.m_rotReplayRotation.y.ToString());
-			elmData.SetAttribute("RotationZ", csPlayData.m_rotReplayRotation.z.ToString());
-			elmData.SetAttribute("RotationA", csPlayData.m_rotReplayRotation.w.ToString());
-			elmData.SetAttribute("Speed", csPlayData.m_fSpeed.ToString());
+			elmData.SetAttribute("PositionX", csPlayData.m_v3ReplayPosition.x.ToString(CultureInfo.InvariantCulture));
+			elmData.SetAttribute("PositionY", csPlayData.m_v3ReplayPosition.y.ToString(CultureInfo.InvariantCulture));
+			elmData.SetAttribute("PositionZ", csPlayData.m_v3ReplayPosition.z.ToString(CultureInfo.InvariantCulture));
+			elmData.SetAttribute("RotationX", csPlayData.m_rotReplayRotation.x.ToString(CultureInfo.InvariantCulture));
+			elmData.SetAttribute("RotationY", csPlayData.m_rotReplayRotation.y.ToString(CultureInfo.InvariantCulture));
+			elmData.SetAttribute("RotationZ", csPlayData.m_rotReplayRotation.z.ToString(CultureInfo.InvariantCulture));
+			elmData.SetAttribute("RotationA", csPlayData.m_rotReplayRotation.w.ToString(CultureInfo.InvariantCulture));
+			elmData.SetAttribute("Speed", csPlayData.m_fSpeed.ToString(CultureInfo.InvariantCulture));
 			elmData.SetAttribute("AniName", csPlayData.m_strReplayAniName);
 			elmData.SetAttribute("ReplayAniFrame", csPlayData.m_nReplayAniFrame.ToString());
 			elmData.SetAttribute("KeyInput", csPlayData.m_dwKeyInput.ToString());
 			elmData.SetAttribute("EffecOn", csPlayData.m_dwEffecOn.ToString());
-			elmData.SetAttribute("CharAngle", csPlayData.m_fCharAngle.ToString());
-			elmData.SetAttribute("Distance", csPlayData.m_fDistance.ToString());
+			elmData.SetAttribute("CharAngle", csPlayData.m_fCharAngle.ToString(CultureInfo.InvariantCulture));
+			elmData.SetAttribute("Distance", csPlayData.m_fDistance.ToString(CultureInfo.InvariantCulture));
 			elmData.SetAttribute("GameState", ((int)csPlayData.m_eGameState).ToString());
 
 			elmReplay.AppendChild(elmData);

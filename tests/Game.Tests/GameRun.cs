@@ -1,6 +1,7 @@
 // Test helper: boots the game through the host's own builders and commands, each test in a fresh
 // data folder with the game's static state as a new process would have it.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection.Emit;
@@ -17,6 +18,7 @@ static class GameRun
 	{
 		NetManager._ServerDisconnect();
 		HostPlayer.Reset();
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		string strData = Path.Combine(Path.GetTempPath(), "sled-test-" + Guid.NewGuid().ToString("N").Substring(0, 8));
 		Directory.CreateDirectory(strData);
 		Program.CopyResources(strData);

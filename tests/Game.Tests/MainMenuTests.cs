@@ -1,5 +1,6 @@
 // Main menu jobs (issue 8): J3 pages, J4 title event, J5 tutorial, J6 course preview, J7 options,
 // J8 leave the game, and the rules they rest on.
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -53,6 +54,8 @@ public class MainMenuTests
 	public void J4_TitleEventReplaysTheZonesWithTheirCamerasAndRestoresTheState()
 	{
 		GameRun.Boot();
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");							// a device whose decimal mark is a comma
+		Assert.Equal(new Vector3(1099.7331f, 1039.9058f, 2349.7174f), Frame("ReplayZone_0", 1));	// as the file writes it
 		GameRun.Do("click 1.Tutorial", "click 0.Title");
 		GameManager gm = GameRun.Get<GameManager>("GameManager0");
 		EventManager clsEvent = GameRun.Get<EventManager>("EventManager");
@@ -128,7 +131,7 @@ public class MainMenuTests
 	[Fact]
 	public void J6_APreviewPlaysTheSavedReviewAndReturnsToTheMenu()
 	{
-		GameRun.Boot();
+		string strData = GameRun.Boot();
 		GameRun.Do("click 2.Preview", "click 1.Review");
 		GameRun.Until(() => Application.loadedLevelName == "ReviewScene_00", 2f);
 		Vector3 v3Finish = Frame("ReviewData_00", 9);
@@ -140,6 +143,13 @@ public class MainMenuTests
 		GameRun.Do("click 2.Review");
 		GameRun.Until(() => Application.loadedLevelName == "ReviewScene_01", 2f);
 		GameRun.Until(() => Application.loadedLevelName == Scenes.MAIN_SCENE, 4f);
+
+		// a review with no START frame: back as well
+		string strReview = Path.Combine(strData, "Resources", "ReviewData_00.xml");
+		File.WriteAllText(strReview, File.ReadAllText(strReview).Replace("GameState=\"2\"", "GameState=\"3\""));
+		GameRun.Do("wait 1", "click 1.Review");
+		GameRun.Until(() => Application.loadedLevelName == "ReviewScene_00", 2f);
+		GameRun.Until(() => Application.loadedLevelName == Scenes.MAIN_SCENE, 10f);
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 // J22: the recording tools of a develop build (the host's --develop), and each recorded file read
 // back by the reader of the job that plays it.
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -12,6 +13,7 @@ public class RecordingTests
 	public void J22_DevelopRaceRecordsReviewLessonCoinsGhostAndReplayZones()
 	{
 		string strData = GameRun.Boot();
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");						// files are written with a dot all the same
 		Scenes.m_isDevelop = true;
 		try
 		{
@@ -45,6 +47,7 @@ public class RecordingTests
 		Assert.Equal(GAME_STATE.FINISH, arrGhost.Last().m_eGameState);
 		ReplayData[] arrZone = Frames(new EventPlayData().LoadFileData("ReplayZone_1"));	// the title event's zone 1: 01.Start..01.End
 		Assert.Equal(16, arrZone.Length);
+		Assert.All(arrZone, d => Assert.InRange(d.m_v3ReplayPosition.magnitude, 1000f, 5000f));	// read back as written
 	}
 
 	private static ReplayData[] Frames(ArrayList alData)
