@@ -149,8 +149,12 @@ public class ReplayManager : MonoBehaviour
             if (m_alReplayGroup.Count <= m_nZoneIndex)
             {
                 ArrayList alReplayData = new ArrayList();
-                // A zone past the current list end is inserted at that index; a zone that already
-                // exists is cleared and recorded again.
+                // A zone past the current list end is inserted at that index, after empty zones for
+                // any skipped ones; a zone that already exists is cleared and recorded again.
+                while (m_alReplayGroup.Count < m_nZoneIndex)
+                {
+                    m_alReplayGroup.Add(new ArrayList());
+                }
                 m_alReplayGroup.Insert(m_nZoneIndex, alReplayData);
             }
             else

@@ -42,14 +42,14 @@ public class SaveCoinZone : MonoBehaviour
                     }
                 }
             }
+            ControlKeyCheck();
         }
-        ControlKeyCheck();
     }
 
     private void ControlKeyCheck()
     {
         // Saves on every tick in FINISH while data exists; clearing the list afterwards makes it
-        // happen once. This reads GameManager before Init sets it.
+        // happen once.
         if (m_clsGameManager.m_eGameState == GAME_STATE.FINISH)
         {
             if (m_alCoinData.Count > 0)

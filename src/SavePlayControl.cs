@@ -23,10 +23,15 @@ public class SavePlayControl : MonoBehaviour
         m_clsGameManager = clsGameManager;
     }
 	
+    // Keys are read each rendered frame, so a key-up in a frame without a physics tick is not
+    // missed; a start or stop takes effect on the next tick.
+    void Update ()
+    {
+        ControlKeyCheck();
+    }
+
 	void FixedUpdate ()
     {
-        // Keys are read before recording, so a start or stop takes effect on the same tick.
-        ControlKeyCheck();
         if (m_clsGameManager)
         {
             if (m_clsGameManager.m_eGameState != GAME_STATE.PAUSE)
