@@ -185,7 +185,7 @@ public class GameManager : MonoBehaviour
 	// 팁처리
 	private uint m_dwTipIndex = 0;
 	private Vector3 m_v3PausePos = new Vector3(0, 0, 0);
-	private Quaternion m_v3PauseRot = new Quaternion();
+	private Quaternion m_rotPauseRot = new Quaternion();
 	private Vector3 m_v3PauseSpeed = new Vector3(0, 0, 0);
 	private float m_fPauseDrag = 0.0f;
 	
@@ -238,13 +238,13 @@ public class GameManager : MonoBehaviour
 			m_isTestScene = true;
 		}
 		
-		GameObject objSkyCam = GameObject.Find("SpriteCamera");
-		if( objSkyCam )
+		GameObject objSpriteCam = GameObject.Find("SpriteCamera");
+		if( objSpriteCam )
 		{
-			SpriteCamera spSkyCam = objSkyCam.GetComponent<SpriteCamera>();
-			if( spSkyCam )
+			SpriteCamera clsSpriteCamera = objSpriteCam.GetComponent<SpriteCamera>();
+			if( clsSpriteCamera )
 			{
-				m_fScaleX = spSkyCam.GetScaleX();
+				m_fScaleX = clsSpriteCamera.GetScaleX();
 			}
 		}
 		
@@ -815,8 +815,8 @@ public class GameManager : MonoBehaviour
 		bool isDown = false;
 		float fAngle = 0.0f;
 		float fAccelation = 0.0f;
-		float fMore = 0.0f;
-		float fMoreMore = 20.0f;
+		float fHoldTime = 0.0f;
+		float fSteerScale = 20.0f;
 		
 		CONTROL_STATE conAngle = CONTROL_STATE.CONTROL_NONE;
 		CONTROL_STATE conLR = CONTROL_STATE.CONTROL_NONE;
@@ -831,22 +831,22 @@ public class GameManager : MonoBehaviour
 			
 			if( isLeft )
 			{
-				// Holding the button grows the steer with time: fAngle = -held seconds /
-				// m_fArrowSense. With sense 10, a 0.3 s hold gives -0.03 and fAccelation -0.6, and
+				// Holding the button grows the steer with time: fAccelation = -held seconds /
+				// m_fArrowSense. With sense 10, a 0.3 s hold gives -0.03 and fAngle -0.6, and
 				// the -1 clamp is reached after 0.5 s. The first frame of a press uses a fixed
 				// -0.01, which gives -0.2.
 				if( m_isOldLeft && 0.00001f < m_fLeftDownTime )
 				{
-					fMore = Time.time - m_fLeftDownTime;
-					fAngle = (-1.0f * fMore) / m_fArrowSense;
+					fHoldTime = Time.time - m_fLeftDownTime;
+					fAccelation = (-1.0f * fHoldTime) / m_fArrowSense;
 				}
 				else
 				{
-					fAngle = -0.01f;
+					fAccelation = -0.01f;
 				}
 				
-				fAccelation = fAngle * fMoreMore;
-				fAccelation = fAccelation < -1.0f ? -1.0f : fAccelation;
+				fAngle = fAccelation * fSteerScale;
+				fAngle = fAngle < -1.0f ? -1.0f : fAngle;
 				
 				conAngle = CONTROL_STATE.CONTROL_ANGLELEFT;
 			}
@@ -872,16 +872,16 @@ public class GameManager : MonoBehaviour
 			{
 				if( m_isOldRight && 0.00001f < m_fRightDownTime )
 				{
-					fMore = Time.time - m_fRightDownTime;
-					fAngle = (1.0f * fMore) / m_fArrowSense;
+					fHoldTime = Time.time - m_fRightDownTime;
+					fAccelation = (1.0f * fHoldTime) / m_fArrowSense;
 				}
 				else
 				{
-					fAngle = 0.01f;
+					fAccelation = 0.01f;
 				}
 				
-				fAccelation = fAngle * fMoreMore;
-				fAccelation = fAccelation > 1.0f ? 1.0f : fAccelation;
+				fAngle = fAccelation * fSteerScale;
+				fAngle = fAngle > 1.0f ? 1.0f : fAngle;
 				
 				conAngle = CONTROL_STATE.CONTROL_ANGLERIGHT;
 			}
@@ -915,13 +915,13 @@ public class GameManager : MonoBehaviour
 			if( isLeft )
 			{
 				// Tilt only counts beyond the 0.6 dead zone. A gyro value of -0.9 gives -0.3 / 150
-				// = -0.002, and fAccelation = -0.04, which is much weaker than button steering.
+				// = -0.002, and fAngle = -0.04, which is much weaker than button steering.
 				float fGyroValue = (-1.0f) * (Math.Abs(m_fGyroValue) - 0.6f);
 				
-				fAngle = fGyroValue / 150.0f;
+				fAccelation = fGyroValue / 150.0f;
 				
-				fAccelation = fAngle * fMoreMore;
-				fAccelation = fAccelation < -1.0f ? -1.0f : fAccelation;
+				fAngle = fAccelation * fSteerScale;
+				fAngle = fAngle < -1.0f ? -1.0f : fAngle;
 				
 				conAngle = CONTROL_STATE.CONTROL_ANGLELEFT;
 			}
@@ -929,10 +929,10 @@ public class GameManager : MonoBehaviour
 			{
 				float fGyroValue = 1.0f * (Math.Abs(m_fGyroValue) - 0.6f);
 				
-				fAngle = fGyroValue / 150.0f;
+				fAccelation = fGyroValue / 150.0f;
 				
-				fAccelation = fAngle * fMoreMore;
-				fAccelation = fAccelation > 1.0f ? 1.0f : fAccelation;
+				fAngle = fAccelation * fSteerScale;
+				fAngle = fAngle > 1.0f ? 1.0f : fAngle;
 				
 				conAngle = CONTROL_STATE.CONTROL_ANGLERIGHT;
 			}
@@ -965,13 +965,13 @@ public class GameManager : MonoBehaviour
 							 (dwEffectOn & 2u) == 2u ||
 							 (dwEffectOn & 4u) == 4u;
 		
-		if( fAngle > 1.0f )
+		if( fAccelation > 1.0f )
 		{
-			fAngle = 1.0f;
+			fAccelation = 1.0f;
 		}
-		else if( fAngle < -1.0f )
+		else if( fAccelation < -1.0f )
 		{
-			fAngle = -1.0f;
+			fAccelation = -1.0f;
 		}
 		
 		if( !isEffective )
@@ -982,20 +982,17 @@ public class GameManager : MonoBehaviour
 			if( (0.0f <= m_clsUI.m_fFrontAngle && m_clsUI.m_fFrontAngle <= 80.0f) ||
 				(320.0f < m_clsUI.m_fFrontAngle && m_clsUI.m_fFrontAngle <= 360.0f ) )
 			{
-				fAccelation = -0.8f;
+				fAngle = -0.8f;
 				conAngle = CONTROL_STATE.CONTROL_ANGLELEFT;
 			}
 			else if( (100.0f <= m_clsUI.m_fFrontAngle && m_clsUI.m_fFrontAngle <= 220.0f ) )
 			{
-				fAccelation = 0.8f;
+				fAngle = 0.8f;
 				conAngle = CONTROL_STATE.CONTROL_ANGLERIGHT;
 			}
 		}
 		
-		// ControlProcess passes its fAccelation into the parameter named fAngle and its fAngle
-		// into the parameter named fAccelation. Inside ControlCalc the names therefore mean the
-		// opposite of the names here.
-		ControlCalc(fAccelation, conAngle, fAngle, conLR, conUD, isDown, fFixedDeltaTime, dwEffectOn);
+		ControlCalc(fAngle, conAngle, fAccelation, conLR, conUD, isDown, fFixedDeltaTime, dwEffectOn);
 	}
 	
 	private void ControlCalc(float fAngle, CONTROL_STATE conAngle,
@@ -1300,7 +1297,7 @@ public class GameManager : MonoBehaviour
 	private void PauseProcess()
 	{
 		m_trsMove.position = m_v3PausePos;
-		m_trsMove.rotation = m_v3PauseRot;
+		m_trsMove.rotation = m_rotPauseRot;
 	}
 	
 	private void CallMyRank()
@@ -1903,14 +1900,14 @@ public class GameManager : MonoBehaviour
 	
 	private void CheckLapTime(int nCheckNo)
 	{
-		int internalTime = Convert.ToInt32( m_fTime * 1000.0f );
+		int nLapTime = Convert.ToInt32( m_fTime * 1000.0f );
 		m_nCheckNo = nCheckNo;
 		
 		// Checkpoints 1 to 3 store their times at indexes 0 to 2. The value 4 marks the finish and
 		// is compared but not stored.
 		if( nCheckNo < 4 )
 		{
-			m_vecLapTime[nCheckNo - 1] = internalTime;
+			m_vecLapTime[nCheckNo - 1] = nLapTime;
 		}
 		
 		int nDifferTime = 0;
@@ -2109,9 +2106,9 @@ public class GameManager : MonoBehaviour
 		}
 		
 		bool isCameraModeChange = false;
-		foreach( int naZoomCourse in m_naZoomCourse )
+		foreach( int nZoomCourse in m_naZoomCourse )
 		{
-			if( nLevel1 == naZoomCourse )
+			if( nLevel1 == nZoomCourse )
 			{
 				m_clsCamera.SetCameraMode( CAMERA_FOLLOW.CAMERA_ZOOM, 1.0f );
 				isCameraModeChange = true;
@@ -2119,9 +2116,9 @@ public class GameManager : MonoBehaviour
 			}
 		}
 		
-		foreach( int naHighCourse in m_naHighCourse )
+		foreach( int nHighCourse in m_naHighCourse )
 		{
-			if( nLevel1 == naHighCourse )
+			if( nLevel1 == nHighCourse )
 			{
 				m_clsCamera.SetCameraMode( CAMERA_FOLLOW.CAMERA_HIGH, 1.0f );
 				isCameraModeChange = true;
@@ -2135,9 +2132,9 @@ public class GameManager : MonoBehaviour
 		}
 		
 		m_isSlerp = true;
-		foreach( int naSliderCourse in m_naSliderCourse )
+		foreach( int nSliderCourse in m_naSliderCourse )
 		{
-			if( nLevel1 == naSliderCourse )
+			if( nLevel1 == nSliderCourse )
 			{
 				m_isSlerp = false;
 				break;
@@ -2150,9 +2147,9 @@ public class GameManager : MonoBehaviour
 		// m_naJumpCourse and m_faJumpGravity are parallel arrays, so the gravity factor is taken
 		// from the same position as the matched unit. Once set, m_isCourseGravity makes SetGravity
 		// ignore crash-jump changes until a unit without a jump entry clears it.
-		foreach( int naJumpCourse in m_naJumpCourse )
+		foreach( int nJumpCourse in m_naJumpCourse )
 		{
-			if( nLevel1 == naJumpCourse )
+			if( nLevel1 == nJumpCourse )
 			{
 				// Changes the global Physics.gravity, which affects every rigidbody in the scene.
 				Physics.gravity = new Vector3( 0, -9.8f * m_faJumpGravity[nJump], 0);
@@ -2166,9 +2163,9 @@ public class GameManager : MonoBehaviour
 		if( m_objUnderSkate != null )
 		{
 			Define.SetActiveRecursively(m_objUnderSkate, false);
-			foreach( int naUnderSkate in m_naUnderSkate )
+			foreach( int nUnderSkate in m_naUnderSkate )
 			{
-				if( nLevel1 == naUnderSkate )
+				if( nLevel1 == nUnderSkate )
 				{
 					Define.SetActiveRecursively(m_objUnderSkate, true);
 					break;
@@ -2649,7 +2646,7 @@ public class GameManager : MonoBehaviour
 				}
 				
 				m_v3PausePos = m_trsMove.position;
-				m_v3PauseRot = m_trsMove.rotation;
+				m_rotPauseRot = m_trsMove.rotation;
 				m_v3PauseSpeed = m_trsMove.rigidbody.velocity;
 				m_fPauseDrag = m_trsMove.rigidbody.drag;
 				// Very high drag plus Sleep holds the body still while paused. Resuming restores

@@ -26,7 +26,7 @@ internal class LoadingManager : MonoBehaviour
 	public Texture[]		m_texLoding			= null;
 	
 	private int				m_nIndex			= 0;
-	private float			m_fLoadingMaxTime	= 0.0f;
+	private float			m_fLoadingTime	= 0.0f;
 	
 	public static AsyncOperation m_LodingProcess;
 	
@@ -70,7 +70,7 @@ internal class LoadingManager : MonoBehaviour
 		// the first load.
 		m_LodingProcess 	= null;
 		m_nIndex 			= 0;
-		m_fLoadingMaxTime 	= 0.0f;
+		m_fLoadingTime 	= 0.0f;
 		m_fIndexTime 		= 0.0f;
 		
 		CXMLManager.Init();
@@ -107,12 +107,12 @@ internal class LoadingManager : MonoBehaviour
 		if(m_LodingProcess != null)
 		{
 			// A zero timer marks the first frame of a new load, so SetLoading runs once per load.
-			if(Math.Abs(m_fLoadingMaxTime) < 0.00001f)
+			if(Math.Abs(m_fLoadingTime) < 0.00001f)
 			{
 				SetLoading();
 			}
 			
-			m_fLoadingMaxTime += Time.deltaTime;
+			m_fLoadingTime += Time.deltaTime;
 			m_fIndexTime += Time.deltaTime;
 			// Advances one animation frame every 0.05 s and wraps to 0 after the last texture.
 			if(m_fIndexTime > 0.05f)
@@ -129,11 +129,11 @@ internal class LoadingManager : MonoBehaviour
 			
 			// The screen is dropped when the load finishes or after 3 s. For example, a 5 s load
 			// hides the overlay at 3 s while the scene keeps loading.
-			if(m_LodingProcess.progress >= 1.0f || (m_fLoadingMaxTime > 3.0f))
+			if(m_LodingProcess.progress >= 1.0f || (m_fLoadingTime > 3.0f))
 			{
 				m_LodingProcess = null;
 				
-				m_fLoadingMaxTime = 0.0f;
+				m_fLoadingTime = 0.0f;
 				
 				Define.SetActiveRecursively(m_LodingImage, false);
 			}

@@ -14,7 +14,7 @@ public class RacingControl : MonoBehaviour
     private int m_nSelCourse;
     private int m_nZoneStep;
     private int m_nRacingKind;
-    private GAME_STATE m_eGameState;
+    private GAME_STATE m_eOldGameState;
 
     private int m_nCheckPoint;
 
@@ -55,9 +55,9 @@ public class RacingControl : MonoBehaviour
                         ReplayData csPlayData = m_clsGameManager.GetPlayData();
                         m_alRacingData.Add(csPlayData);
 
-                        // Saves only on the move into FINISH. m_eGameState keeps the previous
+                        // Saves only on the move into FINISH. m_eOldGameState keeps the previous
                         // frame's state so the save happens once.
-                        if (eGameState != m_eGameState && eGameState == GAME_STATE.FINISH)
+                        if (eGameState != m_eOldGameState && eGameState == GAME_STATE.FINISH)
                         {
                             m_clsXMLRacing.SaveRacingData(m_alRacingData, m_nSelCourse, m_clsGameManager.m_nBobKind);
                             m_alRacingData.Clear();
@@ -67,7 +67,7 @@ public class RacingControl : MonoBehaviour
                     // With user recording on too, the user block below keeps the previous state.
                     if (!m_clsRacingManager.m_isSaveUser)
                     {
-                        m_eGameState = eGameState;
+                        m_eOldGameState = eGameState;
                     }
                 }
 
@@ -81,7 +81,7 @@ public class RacingControl : MonoBehaviour
                         ReplayData csPlayData = m_clsGameManager.GetPlayData();
                         m_alUserRacingData.Add(csPlayData);
 
-                        if (eGameState != m_eGameState && eGameState == GAME_STATE.FINISH)
+                        if (eGameState != m_eOldGameState && eGameState == GAME_STATE.FINISH)
                         {
                             ConvertUserRacingData();
 
@@ -89,7 +89,7 @@ public class RacingControl : MonoBehaviour
                             m_clsRacingManager.m_isSaveUser = false;
                         }
                     }
-                    m_eGameState = eGameState;
+                    m_eOldGameState = eGameState;
                 }
             }
         }

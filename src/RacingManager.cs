@@ -55,11 +55,11 @@ public class RacingManager : MonoBehaviour {
 		Interpolate.EaseType type = Interpolate.EaseType.EaseOutCubic;
 		Interpolate.Function ease = Interpolate.Ease(type);
 		
-		// "end" is the remaining offset from the current position to m_v3BobPos, not the target
-		// point, so each frame moves part of the way and replay positions arrive smoothed instead
-		// of snapped.
-		Vector3 end = m_v3BobPos - m_trsMove.position;
-		m_trsMove.position = Interpolate.Ease(ease, m_trsMove.position, end, fElapsedTime, 0.2f);
+		// v3Distance is the remaining offset from the current position to m_v3BobPos, not the
+		// target point, so each frame moves part of the way and replay positions arrive smoothed
+		// instead of snapped.
+		Vector3 v3Distance = m_v3BobPos - m_trsMove.position;
+		m_trsMove.position = Interpolate.Ease(ease, m_trsMove.position, v3Distance, fElapsedTime, 0.2f);
 	}
 		
 	void FixedUpdate () {

@@ -173,8 +173,8 @@ public class ReplayManager : MonoBehaviour
     public void GameRecordStart()
     {
         m_isRecordStart = true;
-        GameObject objAtll = GameObject.Find("InputManager");
-        if (objAtll)
+        GameObject objInputManager = GameObject.Find("InputManager");
+        if (objInputManager)
         {
             m_nBasicInterVal = 0;
         }

@@ -69,17 +69,17 @@ public class SpriteCamera : MonoBehaviour
             return;
         }
 
-        MeshUI spriteText = (MeshUI)objSprite;
-        Vector3 v3Pos = spriteText.transform.position;
+        MeshUI meshUI = (MeshUI)objSprite;
+        Vector3 v3Pos = meshUI.transform.position;
         v3Pos.x = v3Pos.x * m_fScaleX;
         v3Pos.y = v3Pos.y * m_fScaleY;
-        spriteText.transform.position = v3Pos;
+        meshUI.transform.position = v3Pos;
 
-        Vector3 v3Scale = spriteText.transform.localScale;
+        Vector3 v3Scale = meshUI.transform.localScale;
         v3Scale.x = v3Scale.x * m_fScaleX;
         // Mesh UI scales z by the Y factor, because its flat axis is z.
         v3Scale.z = v3Scale.z * m_fScaleY;
-        spriteText.transform.localScale = v3Scale;
+        meshUI.transform.localScale = v3Scale;
     }
 
     public void SetVisual(bool isActive)

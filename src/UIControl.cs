@@ -219,10 +219,10 @@ public class UIControl : MonoBehaviour
 			m_clsGameManager.SetButtonUIBase(m_ubFootHit, m_ubHandBreak, m_ubArrowLeft, m_ubArrowRight);
 		}
 
-		GameObject objWakeCam = GameObject.Find ("SpriteCamera");
-		if (objWakeCam) 
+		GameObject objSpriteCam = GameObject.Find ("SpriteCamera");
+		if (objSpriteCam) 
 		{
-			SpriteCamera spriteCam = objWakeCam.GetComponent<SpriteCamera>();
+			SpriteCamera spriteCam = objSpriteCam.GetComponent<SpriteCamera>();
 			m_fScaleX = spriteCam.GetScaleX ();
 		}
 
@@ -1214,20 +1214,20 @@ public class UIControl : MonoBehaviour
 				// world rank 15 adds Rank_Point[10]. Rank_Point needs 14 entries.
 				if (nRank == 1 && m_clsDataManager.m_clsMyRank.m_dwWorldRank > 0)
 				{
-					int nTemp = (int)m_clsDataManager.m_clsMyRank.m_dwWorldRank;
-					if (nTemp < 11)
+					int nWorldRank = (int)m_clsDataManager.m_clsMyRank.m_dwWorldRank;
+					if (nWorldRank < 11)
 					{
-						m_clsGameManager.m_nGainPoint += Define.Rank_Point [nTemp - 1];
+						m_clsGameManager.m_nGainPoint += Define.Rank_Point [nWorldRank - 1];
 					}
-					else if (nTemp >= 11 && nTemp < 21)
+					else if (nWorldRank >= 11 && nWorldRank < 21)
 					{
 						m_clsGameManager.m_nGainPoint += Define.Rank_Point [10];
 					}
-					else if (nTemp >= 21 && nTemp < 31)
+					else if (nWorldRank >= 21 && nWorldRank < 31)
 					{
 						m_clsGameManager.m_nGainPoint += Define.Rank_Point [11];
 					}
-					else if (nTemp >= 31 && nTemp < 41)
+					else if (nWorldRank >= 31 && nWorldRank < 41)
 					{
 						m_clsGameManager.m_nGainPoint += Define.Rank_Point [12];
 					}

@@ -247,9 +247,9 @@ public class UICourse : MonoBehaviour
 				CUIBase[]	clsUIBases = obj.GetComponentsInChildren<CUIBase>(true);
 
 				foreach (CUIBase clsUIBase in clsUIBases) {
-					Vector2	v3Temp = clsUIBase.GetPosition ();
+					Vector2	v2Temp = clsUIBase.GetPosition ();
 
-					if (v3Temp.y < 390) {
+					if (v2Temp.y < 390) {
 						clsUIBase.SetAlpha (1.0f);
 					} else {
 						clsUIBase.SetAlpha (0.0f);
@@ -279,9 +279,9 @@ public class UICourse : MonoBehaviour
 
 			foreach (CUIBase clsUIBase in clsUIBases)
 			{
-				Vector2	v3Temp = clsUIBase.GetPosition();
+				Vector2	v2Temp = clsUIBase.GetPosition();
 				
-				if (v3Temp.y < 390)
+				if (v2Temp.y < 390)
 				{
 					clsUIBase.SetAlpha(1.0f);
 				}
@@ -447,12 +447,12 @@ public class UICourse : MonoBehaviour
 	{
 		int index =0;
 
-		foreach (GameObject obja in m_objCoursePanel) {
-			CUIBase[] clsUIBase = obja.GetComponentsInChildren<CUIBase>(true);
-			foreach (CUIBase objb in clsUIBase) {				
-				if (objb.name.Contains ("StarGain")) {
-					objb.SetStatic(true);
-					objb.SetButtonManualState(TOUCH_STATE.TS_NOUSE);
+		foreach (GameObject objPanel in m_objCoursePanel) {
+			CUIBase[] clsUIBases = objPanel.GetComponentsInChildren<CUIBase>(true);
+			foreach (CUIBase clsUIBase in clsUIBases) {				
+				if (clsUIBase.name.Contains ("StarGain")) {
+					clsUIBase.SetStatic(true);
+					clsUIBase.SetButtonManualState(TOUCH_STATE.TS_NOUSE);
 					// Texture index 4 marks a course with no star result: no rank data, or a
 					// record of 0. Star textures are indexed by the gained star count.
 					int starGet = 4;
@@ -466,7 +466,7 @@ public class UICourse : MonoBehaviour
 							starGet = 4;
 						}
 					}
-					objb.SetTexture (TEXTURE_STATE.nouse, m_texStarGain [starGet]);
+					clsUIBase.SetTexture (TEXTURE_STATE.nouse, m_texStarGain [starGet]);
 				}
 			}
 		}
@@ -615,30 +615,30 @@ public class UICourse : MonoBehaviour
 		
 		int index =0;
 		
-		foreach (GameObject obja in m_objCoursePanel) {
-			CUIBase[]	clsUIBase = obja.GetComponentsInChildren<CUIBase>(true);
+		foreach (GameObject objPanel in m_objCoursePanel) {
+			CUIBase[]	clsUIBases = objPanel.GetComponentsInChildren<CUIBase>(true);
 			
-			foreach (CUIBase objb in clsUIBase)
+			foreach (CUIBase clsUIBase in clsUIBases)
 			{
-				if (objb.name.Contains ("Panel"))
+				if (clsUIBase.name.Contains ("Panel"))
 				{
 					// Locked state is shown only for courses past the last unlocked one without
 					// membership. TEX2/TEX3 are locked and TEX0/TEX1 are open; the second state in
 					// each pair marks the selected course.
 					if ((m_nLastCourseID < index) && (!CXMLManager.IsMembership (index)))
 					{
-						objb.SetButtonManualState (TOUCH_STATE.TS_TEX2);
+						clsUIBase.SetButtonManualState (TOUCH_STATE.TS_TEX2);
 						if (m_nSelCourseID == index)
 						{
-							objb.SetButtonManualState (TOUCH_STATE.TS_TEX3);
+							clsUIBase.SetButtonManualState (TOUCH_STATE.TS_TEX3);
 						}
 					}
 					else
 					{
-						objb.SetButtonManualState (TOUCH_STATE.TS_TEX0);
+						clsUIBase.SetButtonManualState (TOUCH_STATE.TS_TEX0);
 						if (m_nSelCourseID == index)
 						{
-							objb.SetButtonManualState (TOUCH_STATE.TS_TEX1);
+							clsUIBase.SetButtonManualState (TOUCH_STATE.TS_TEX1);
 						}
 					}
 				}
