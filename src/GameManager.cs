@@ -225,7 +225,7 @@ public class GameManager : MonoBehaviour
 			// Scene names end in a two-digit course number, so "GameScene_07" gives course 7.
 			// NextLevel builds names in the same zero-padded form, and a name whose last two
 			// characters are not digits throws here.
-			m_nSelCourse = Convert.ToInt32(strName.ToString().Substring(nSize - 2, 2));
+			m_nSelCourse = Convert.ToInt32(strName.Substring(nSize - 2, 2));
 		}
 		else if( strName.Contains("MainScene") )
 		{
@@ -1313,8 +1313,8 @@ public class GameManager : MonoBehaviour
 				// are sent as 52345 and 12340.
 				NetManager._MyRankInfo(m_bCallKind, CXMLManager.GetIdentity(),
 										m_nSelCourse,
-										Convert.ToUInt32(m_fTime * (float)Define.NUMBER_THOUSAND),
-										Convert.ToUInt32(m_fMaxSpeed * (float)Define.NUMBER_HUNDRED),
+										Convert.ToUInt32(m_fTime * Define.NUMBER_THOUSAND),
+										Convert.ToUInt32(m_fMaxSpeed * Define.NUMBER_HUNDRED),
 										(uint)m_nGainStar,
 										(uint)(CXMLManager.m_nBobSelect));
 			}
@@ -1681,8 +1681,8 @@ public class GameManager : MonoBehaviour
 			csCourseRank.m_szName = strInputName;
 			// The record uses the same units: milliseconds for time and hundredths for speed.
 			// Missing lap entries are stored as 0.
-			csCourseRank.m_nRecord = Convert.ToInt32(m_fTime * (float)Define.NUMBER_THOUSAND);
-			csCourseRank.m_nSpeed = Convert.ToInt32(m_fMaxSpeed * (float)Define.NUMBER_HUNDRED);
+			csCourseRank.m_nRecord = Convert.ToInt32(m_fTime * Define.NUMBER_THOUSAND);
+			csCourseRank.m_nSpeed = Convert.ToInt32(m_fMaxSpeed * Define.NUMBER_HUNDRED);
 			csCourseRank.m_nGainStar = m_nGainStar;
 			csCourseRank.m_vecTime.Add(Convert.ToInt32(m_vecLapTime.Count > 0 ? m_vecLapTime[0] : 0));
 			csCourseRank.m_vecTime.Add(Convert.ToInt32(m_vecLapTime.Count > 1 ? m_vecLapTime[1] : 0));
@@ -1928,7 +1928,7 @@ public class GameManager : MonoBehaviour
 		}
 		else
 		{
-			float fTime = (float)Convert.ToDouble(nDifferTime / 1000.0f);
+			float fTime = nDifferTime / 1000.0f;
 			
 			string strDiffTime = fTime.ToString();
 			if( !strDiffTime.Contains(".") )
@@ -2090,7 +2090,7 @@ public class GameManager : MonoBehaviour
 		// Only the part before the first dot is read as the unit number. A name with no dot
 		// returns here, so the camera mode, slerp flag, jump gravity and under-skate keep the
 		// values from the previous unit.
-		string[] szTempLv = strColliderName.ToString().Split(Define.CHAR_DOT);
+		string[] szTempLv = strColliderName.Split(Define.CHAR_DOT);
 		if( szTempLv.Length == 1 )
 		{
 			return;
@@ -2312,7 +2312,7 @@ public class GameManager : MonoBehaviour
 			if( (int)m_vecCollider[10] == 0 )
 			{
 				Define.Log("MoveZone1 = " + strColliderName);
-				string[] szTempLv = strColliderName.ToString().Split(Define.CHAR_DOT);
+				string[] szTempLv = strColliderName.Split(Define.CHAR_DOT);
 				if( szTempLv.Length == 1 )
 				{
 					return;
@@ -2345,7 +2345,7 @@ public class GameManager : MonoBehaviour
 			if( (int)m_vecCollider[11] == 0 )
 			{
 				Define.Log("CourseMove = " + strColliderName);
-				string[] szTempLv = strColliderName.ToString().Split(Define.CHAR_DOT);
+				string[] szTempLv = strColliderName.Split(Define.CHAR_DOT);
 				if( szTempLv.Length == 1 )
 				{
 					return;

@@ -185,7 +185,7 @@ internal class LoadingManager : MonoBehaviour
 	
 	public static ushort HIWORD(uint dwData) 
 	{
-		return (ushort)(((uint)(dwData >> 16)) & 0xFFFF);
+		return (ushort)((dwData >> 16) & 0xFFFF);
 	}
 	
 	public static ushort LOWORD(uint dwData) 

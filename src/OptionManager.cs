@@ -50,7 +50,7 @@ public class OptionManager : MonoBehaviour
 		
 		// Slot 1 stores BGM, 2 effects, 3 control, 5 camera and 6 vibration, each as a byte. The
 		// label and sound branch below read the data object again after it has been set.
-		CXMLManager.SetOptionData(1, cCOptionData.m_nBGM > 0 ? (byte)0 : (byte)1);
+		CXMLManager.SetOptionData(1, cCOptionData.m_nBGM > 0 ? 0 : 1);
 		
 		// Requires an active object named OptionBack, because GameObject.Find throws nothing here
 		// but a null result would fail on the next call.
@@ -83,7 +83,7 @@ public class OptionManager : MonoBehaviour
 		
 		COptionData cCOptionData = CXMLManager.GetOptionData();
 		
-		CXMLManager.SetOptionData(2, cCOptionData.m_nEffect > 0 ? (byte)0 : (byte)1);
+		CXMLManager.SetOptionData(2, cCOptionData.m_nEffect > 0 ? 0 : 1);
 		
 		SpriteText[] sptTexts = GameObject.Find("OptionBack").GetComponentsInChildren<SpriteText>(true);
 		foreach(SpriteText text in sptTexts)
@@ -159,7 +159,7 @@ public class OptionManager : MonoBehaviour
 		
 		COptionData cCOptionData = CXMLManager.GetOptionData();
 		
-		CXMLManager.SetOptionData(5, cCOptionData.m_nCameraMode > 0 ? (byte)0 : (byte)1);
+		CXMLManager.SetOptionData(5, cCOptionData.m_nCameraMode > 0 ? 0 : 1);
 		
 		SpriteText[] sptTexts = GameObject.Find("OptionBack").GetComponentsInChildren<SpriteText>(true);
 		foreach(SpriteText text in sptTexts)
@@ -178,7 +178,7 @@ public class OptionManager : MonoBehaviour
 		
 		COptionData cCOptionData = CXMLManager.GetOptionData();
 		
-		CXMLManager.SetOptionData(6, cCOptionData.m_nVibrateMode > 0 ? (byte)0 : (byte)1);
+		CXMLManager.SetOptionData(6, cCOptionData.m_nVibrateMode > 0 ? 0 : 1);
 		
 		// Vibrating in the editor is skipped. On a device, the phone vibrates when the stored mode
 		// reads 0.

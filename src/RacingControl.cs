@@ -192,7 +192,7 @@ public class RacingControl : MonoBehaviour
             // state of PLAY is written as its byte value, and '#' separates frames.
             m_strUserRacingData += csReplayData.m_v3ReplayPosition.ToString("G") + "/";     // Vector3 值
             m_strUserRacingData += csReplayData.m_rotReplayRotation.ToString("G") + "/";    // Quaternion 
-            m_strUserRacingData += ((byte)(int)csReplayData.m_eGameState).ToString() + "/"; // GAME_STATE Byte 값
+            m_strUserRacingData += ((byte)csReplayData.m_eGameState).ToString() + "/"; // GAME_STATE Byte 값
             m_strUserRacingData += csReplayData.m_fDistance.ToString() + "/";               // float값 변환
             m_strUserRacingData += "00#";
 

@@ -716,7 +716,7 @@ public class UIControl : MonoBehaviour
 			SetBobsleighAngle(true);
 			// An m_nControl of 1 or more selects gyro steering. The arrows are dimmed to 0.25 and
 			// the phone gyro indicator is shown. Review and tutorial always use the arrow layout.
-			if (m_clsGameManager.m_isReview == false && m_clsGameManager.m_isTutorial == false && CXMLManager.m_clsOptionData.m_nControl >= (byte)1)
+			if (m_clsGameManager.m_isReview == false && m_clsGameManager.m_isTutorial == false && CXMLManager.m_clsOptionData.m_nControl >= 1)
 			{
 				m_ubArrowLeft.SetAlpha (0.25f);
 				m_ubArrowRight.SetAlpha (0.25f);
@@ -966,7 +966,7 @@ public class UIControl : MonoBehaviour
 	//////////////////////////////////////////////////////////////////////////
 	public void SetButtonNoUse(byte bBtnKind)
 	{
-		if (bBtnKind == (byte)1)
+		if (bBtnKind == 1)
 		{
 			if (m_clsGameManager.IsCourseFinish ())
 			{
@@ -1092,7 +1092,7 @@ public class UIControl : MonoBehaviour
 						else if (ubWorld.name.Contains ("Flag"))
 						{
 							ubWorld.SetUseStatus (false);
-							ubWorld.SetTexture (TEXTURE_STATE.nouse, m_clsDataManager.GetNationFlag ((uint)clsWorldRank.m_dwNationCode));
+							ubWorld.SetTexture (TEXTURE_STATE.nouse, m_clsDataManager.GetNationFlag (clsWorldRank.m_dwNationCode));
 						}
 						else if (ubWorld.name.Contains ("BobKind"))
 						{
@@ -1276,7 +1276,7 @@ public class UIControl : MonoBehaviour
 					byte bMyDevice = CXMLManager.m_bMyDevice;
 
 					// Only device kinds 0 and 1 have textures. Anything higher shows texture 0.
-					if (bMyDevice >= (byte)2)
+					if (bMyDevice >= 2)
 						bMyDevice = 0;
 					
 					ubResult.SetUseStatus(false);
@@ -1307,7 +1307,7 @@ public class UIControl : MonoBehaviour
 		int nArrCount = 0;
 		int nIndex = 0;
 		ArrayList aRank = null;
-		if (m_bRankKind == (byte)0)
+		if (m_bRankKind == 0)
 		{
 			aRank = CXMLManager.GetCourseRankGroup (m_nSelCourse, m_bBobSelect);
 		}
@@ -1354,7 +1354,7 @@ public class UIControl : MonoBehaviour
 
 				nBobKind = clsWorldRank.m_bBobKind;
 				bDevice = clsWorldRank.m_bDeviceKind;
-				texFlag = m_clsDataManager.GetNationFlag ((uint)clsWorldRank.m_dwNationCode);
+				texFlag = m_clsDataManager.GetNationFlag (clsWorldRank.m_dwNationCode);
 				break;
 			}
 
@@ -1420,7 +1420,7 @@ public class UIControl : MonoBehaviour
 		}
 
 		bool isNext = false;
-		if (m_bRankKind == (byte)0)
+		if (m_bRankKind == 0)
 		{
 			Define.Log("Local Rank = " + nIndex + " Count = " + aRank.Count);
 			if(aRank != null && nIndex < aRank.Count) isNext = true;
@@ -1479,7 +1479,7 @@ public class UIControl : MonoBehaviour
 	{
 		// Ignored when a server list is already showing or a reply is still pending, so repeated
 		// taps send no duplicate requests.
-		if (m_bRankKind == (byte)1 || m_bRankKind == (byte)2 || m_isWaitServerData) return;
+		if (m_bRankKind == 1 || m_bRankKind == 2 || m_isWaitServerData) return;
 
 		m_bBobSelect = 5;
 
@@ -1549,7 +1549,7 @@ public class UIControl : MonoBehaviour
 			}
 		}
 
-		if(m_bRankKind == (byte)0)
+		if(m_bRankKind == 0)
 		{
 			DisplayRankData();
 		}
@@ -1665,7 +1665,7 @@ public class UIControl : MonoBehaviour
 		// use, so the same tab reloads from scratch with fresh data that includes the new record.
 		byte bRankKind = m_bRankKind;
 		m_bRankKind = 3;
-		if (bRankKind == (byte)0)
+		if (bRankKind == 0)
 		{
 			LocalRankBtn();
 		}
@@ -1806,7 +1806,7 @@ public class UIControl : MonoBehaviour
 		{
 			m_clsGameManager.ChangeCameraMode (m_isRealMode);
 		}
-		CXMLManager.SetOptionData ((byte)5, (byte)((m_isRealMode) ? 0 : 1));
+		CXMLManager.SetOptionData (5, (m_isRealMode) ? 0 : 1);
 	}
 
 	//////////////////////////////////////////////////////////////////////////
@@ -2013,7 +2013,7 @@ public class UIControl : MonoBehaviour
 	public void SetBestTimeDiffer (string strDifferTime, byte bTimeKind)
 	{
 		// Kind 2 colours the difference blue. Every other kind shows red.
-		Color clColor = (bTimeKind == (byte)2) ? Color.blue : Color.red;
+		Color clColor = (bTimeKind == 2) ? Color.blue : Color.red;
 		m_stTextList [29].SetText (strDifferTime, clColor);
 		base.StopCoroutine("BestTimeDisplay");
 		base.StartCoroutine("BestTimeDisplay");
@@ -2451,7 +2451,7 @@ public class UIControl : MonoBehaviour
 			// review they stay usable.
 			if (m_clsGameManager.m_eGameState != GAME_STATE.TUTORIAL && m_clsGameManager.m_eGameState != GAME_STATE.REVIEW)
 			{
-				if(CXMLManager.m_clsOptionData.m_nControl >= (byte)1)
+				if(CXMLManager.m_clsOptionData.m_nControl >= 1)
 				{
 					m_objPhoneGyro.SetActive(true);
 					m_ubArrowLeft.SetAlpha(0.25f);
@@ -2632,11 +2632,11 @@ public class UIControl : MonoBehaviour
 
 		byte bRankKind = m_bRankKind;
 		m_bRankKind = 3;
-		if (bRankKind == (byte)0)
+		if (bRankKind == 0)
 		{
 			LocalRankBtn();
 		}
-		else if (bRankKind == (byte)1)
+		else if (bRankKind == 1)
 		{
 			NationRank();
 		}

@@ -525,7 +525,7 @@ public class UICourse : MonoBehaviour
 				{
 					if (clsUIBase.name.Contains("Flag"))
 					{
-						clsUIBase.SetTexture(TEXTURE_STATE.nouse, m_clsDataManager.GetNationFlag((uint)clsRealTop.m_dwNationCode));
+						clsUIBase.SetTexture(TEXTURE_STATE.nouse, m_clsDataManager.GetNationFlag(clsRealTop.m_dwNationCode));
 					}
 					else if (clsUIBase.name.Contains("BobKind"))
 					{
