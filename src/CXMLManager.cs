@@ -380,9 +380,7 @@ internal class CXMLManager
 	
 	public static string GetIdentity()
 	{
-		string strIdentity = string.Empty;
-		strIdentity = m_clsOptionData.m_szIdentity;
-		return strIdentity;
+		return m_clsOptionData.m_szIdentity;
 	}
 	
 	// 단말기 구분아이디(IMEI)

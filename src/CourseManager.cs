@@ -1072,8 +1072,7 @@ public class CourseManager : MonoBehaviour {
 		
 		m_objUICourse.SetActive(false);
 
-		string strGhostText = Define.STRING_GHOSTWIN;			
-		m_ubGhostText2.SetText(strGhostText, Color.black);
+		m_ubGhostText2.SetText(Define.STRING_GHOSTWIN, Color.black);
 		        
 		if(m_nSelCourseID > 9)      m_ubGhostYellow2.SetUseStatus(false);
 		

@@ -3034,8 +3034,7 @@ public class GameManager : MonoBehaviour
 			m_objNormalCamera.transform.parent = m_clsCamera.transform;
 			
 			m_objNormalCamera.transform.position = v3ReplayCamPos;
-			Quaternion rotNormalCamera = Quaternion.Euler( v3ReplayCamRot );
-			m_objNormalCamera.transform.rotation = rotNormalCamera;
+			m_objNormalCamera.transform.rotation = Quaternion.Euler( v3ReplayCamRot );
 			
 			
 			// 재생 카메라
@@ -3045,8 +3044,7 @@ public class GameManager : MonoBehaviour
 		{
 			m_objNormalCamera.transform.parent = m_trsMove;
 			m_objNormalCamera.transform.localPosition = v3ReplayCamPos;
-			Quaternion rotNormalCamera = Quaternion.Euler( v3ReplayCamRot );
-			m_objNormalCamera.transform.localRotation = rotNormalCamera;
+			m_objNormalCamera.transform.localRotation = Quaternion.Euler( v3ReplayCamRot );
 		}
 	}
 	
@@ -3062,9 +3060,7 @@ public class GameManager : MonoBehaviour
 		
 		if( m_eGameState == GAME_STATE.REPLAY )
 		{
-			bool isWorldTime = csReplayData.m_isWorldTime;
-			int nBestTime = csReplayData.m_nBestTime;
-			m_clsUI.SetBestTime(isWorldTime, nBestTime);
+			m_clsUI.SetBestTime(csReplayData.m_isWorldTime, csReplayData.m_nBestTime);
 		}
 		
 		float fSpeed = csReplayData.m_fSpeed;
@@ -3892,8 +3888,7 @@ public class GameManager : MonoBehaviour
 			m_objNormalCamera.transform.parent = m_clsCamera.transform;
 			
 			m_objNormalCamera.transform.position = v3ReplayCamPos;
-			Quaternion rotNormalCamera = Quaternion.Euler( v3ReplayCamRot );
-			m_objNormalCamera.transform.rotation = rotNormalCamera;
+			m_objNormalCamera.transform.rotation = Quaternion.Euler( v3ReplayCamRot );
 			
 			// 재생 카메라
 			m_objNormalCamera.transform.LookAt(m_trsMove);
@@ -3905,8 +3900,7 @@ public class GameManager : MonoBehaviour
 			
 			m_objFocusCamera.transform.parent = m_trsMove;
 			m_objFocusCamera.transform.localPosition = v3ReplayCamPos;
-			Quaternion rotNormalCamera = Quaternion.Euler( v3ReplayCamRot );
-			m_objFocusCamera.transform.localRotation = rotNormalCamera;
+			m_objFocusCamera.transform.localRotation = Quaternion.Euler( v3ReplayCamRot );
 		}
 	}
 	
@@ -4037,8 +4031,7 @@ public class GameManager : MonoBehaviour
 		m_fCountFootHit = 0.0f;
 		m_objNormalCamera.transform.parent = m_clsCamera.transform;
 		m_objNormalCamera.transform.position = new Vector3(1038.0f, 1046.0f, 2385.0f);
-		Quaternion rotNormalCamera = Quaternion.Euler( new Vector3(-7.0f, 340.0f, 0.0f) );
-		m_objNormalCamera.transform.rotation = rotNormalCamera;
+		m_objNormalCamera.transform.rotation = Quaternion.Euler( new Vector3(-7.0f, 340.0f, 0.0f) );
 		m_trsMove.rigidbody.useGravity = false;
 		m_trsMove.rigidbody.velocity = new Vector3(0,0,0);
 		

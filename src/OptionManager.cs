@@ -225,8 +225,7 @@ public class OptionManager : MonoBehaviour
 			
 			// Maps the gyro value onto an X angle: 0 gives 90°, 10 gives 180°, and -10 gives 0°.
 			float fGyroAngleY1 = 90.0f + (90.0f * (fGyroValue / 10.0f));
-			Quaternion qua1	= Quaternion.Euler(fGyroAngleY1, 90.0f, 270.0f);
-			m_objPhoneStatus.transform.localRotation	= qua1;
+			m_objPhoneStatus.transform.localRotation	= Quaternion.Euler(fGyroAngleY1, 90.0f, 270.0f);
 		}
 	}
 	

@@ -184,8 +184,7 @@ public class ReplayManager : MonoBehaviour
 
     public bool IsExistReplayData()
     {
-        bool isReplay = m_nZoneIndex > -1 ? true : false;
-        return isReplay;
+        return m_nZoneIndex > -1 ? true : false;
     }
 
     public void ReplayStartPosition()

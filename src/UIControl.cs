@@ -1654,8 +1654,7 @@ public class UIControl : MonoBehaviour
 		SetUIActive (GAME_STATE.FINISH);
 		// Points are credited to the coin total, then zeroed. PointValue, which now runs with
 		// m_isRankRegOK set, shows 0 gained, so the reward is not shown or credited twice.
-		int nGainPoint = m_clsGameManager.m_nGainPoint;
-		CXMLManager.SetCoin (nGainPoint);
+		CXMLManager.SetCoin (m_clsGameManager.m_nGainPoint);
 		PointValue();
 		m_clsGameManager.m_nGainPoint = 0;
 		m_ubRegButton.SetUseStatus(false);
@@ -2100,14 +2099,12 @@ public class UIControl : MonoBehaviour
 					fPosZ += 0.08f;	
 				}
 			}
-			Vector3 v3Position = new Vector3 (0f, -10f, fPosZ);
-			m_objBobFrontChar.transform.localPosition = v3Position;
+			m_objBobFrontChar.transform.localPosition = new Vector3 (0f, -10f, fPosZ);
 			
 			// The input is scaled to degrees of yaw, so 1 turns the rider 40° and -0.5 turns it
 			// -20°.
 			fAngle *= 40f;
-			Quaternion qtTemp = Quaternion.Euler (0f, fAngle, 0f);
-			m_objBobFrontChar.transform.localRotation = qtTemp;
+			m_objBobFrontChar.transform.localRotation = Quaternion.Euler (0f, fAngle, 0f);
 		}
 	}
 
@@ -2122,8 +2119,7 @@ public class UIControl : MonoBehaviour
 				// m_matBobFront needs one material per bob kind that the game manager can report.
 				m_objBobFront.renderer.sharedMaterial = m_matBobFront[nBobKind];
 
-				Quaternion qtTemp = Quaternion.Euler (90f , 90f, 270f);
-				m_objBobFront.transform.localRotation = qtTemp;
+				m_objBobFront.transform.localRotation = Quaternion.Euler (90f , 90f, 270f);
 
 				Define.SetActiveRecursively (m_objCrashTop, false);
 				Define.SetActiveRecursively (m_objCrashLeft, false);
@@ -2172,8 +2168,7 @@ public class UIControl : MonoBehaviour
 					else fResult = 90f + Math.Abs(90f - fResult);
 				}
 
-				Quaternion qtTemp = Quaternion.Euler (fResult , 90f, 270f);
-				m_objBobFront.transform.localRotation = qtTemp;
+				m_objBobFront.transform.localRotation = Quaternion.Euler (fResult , 90f, 270f);
 
 				// The readout is the roll's distance from the upright value of 90. 100 gives 10,
 				// and 300 gives 90 + 60 = 150. Above 80° it turns red, and a slope above 15° turns
@@ -2750,8 +2745,7 @@ public class UIControl : MonoBehaviour
 			// Gyro input from -10 to 10 maps to a pitch from 0 to 180, centred at 90. An input of
 			// 5 gives 135.
 			float fPhoneGyro = 90f + 90f * (fGyro / 10f);
-			Quaternion qtTemp = Quaternion.Euler (fPhoneGyro , 90f, 270f);
-			m_objPhoneGyro.transform.localRotation = qtTemp;
+			m_objPhoneGyro.transform.localRotation = Quaternion.Euler (fPhoneGyro , 90f, 270f);
 		}
 	}
 		

@@ -777,8 +777,7 @@ public class UICourse : MonoBehaviour
 
 	public void SetPointInfo()
 	{
-		int nTemp = CXMLManager.GetCoin();		
-		m_sptPoint.SetText(nTemp.ToString ());
+		m_sptPoint.SetText(CXMLManager.GetCoin().ToString ());
 
 		if ((m_nLastCourseID < m_nSelCourseID) && (!CXMLManager.IsMembership(m_nSelCourseID)))
 		{
@@ -897,8 +896,7 @@ public class UICourse : MonoBehaviour
 
 	void SetAutoStartInfo()
 	{
-		bool isAutoStart = CXMLManager.IsAutoStart();
-		m_ubAutoStart.SetButtonManualState( ( isAutoStart ) ?TOUCH_STATE.TS_TEX2:TOUCH_STATE.TS_TEX0);
+		m_ubAutoStart.SetButtonManualState( ( CXMLManager.IsAutoStart() ) ?TOUCH_STATE.TS_TEX2:TOUCH_STATE.TS_TEX0);
 	}
 
 	public void RefreshData()
