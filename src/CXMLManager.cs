@@ -214,7 +214,7 @@ internal class CXMLManager
     {
 		if(isInit)
 		{
-	        m_clsOptionData.m_nCameraMode = 1;
+	        m_clsOptionData.m_nCameraMode = (int)CAMERA_MODE.CAMERAMODE_FOLLOW;
 	        m_clsOptionData.m_nUseCourseID = 0;
 	        m_clsOptionData.m_nLastCourseID = 0;
 	        m_clsOptionData.m_szLastInputName = "User";
@@ -276,7 +276,7 @@ internal class CXMLManager
 			{
 				m_clsOptionData.m_nVibrateMode = 0;
 				// 카메라 모드 변경
-				m_clsOptionData.m_nCameraMode = 1;
+				m_clsOptionData.m_nCameraMode = (int)CAMERA_MODE.CAMERAMODE_FOLLOW;
 				isNeedSave = true;
 			}
 			else

@@ -67,8 +67,7 @@ public class EventManager : MonoBehaviour
                     }
 
                     ReplayData csReplayData = (ReplayData)alReplayData[m_nZoneStep++];
-                    // A follow camera passes 0 and a fixed camera passes 1.
-                    m_clsGameManager.EventGameData(csReplayData, m_isFollowCam[m_nNowReplayZone] ? (byte)0 : (byte)1);
+                    m_clsGameManager.EventGameData(csReplayData, m_isFollowCam[m_nNowReplayZone] ? (byte)REPLAYMODE.FOLLOW : (byte)REPLAYMODE.FIXED);
                 }
                 else
                 {

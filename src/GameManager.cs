@@ -961,9 +961,9 @@ public class GameManager : MonoBehaviour
 		}
 		
 		// 코스에 특수물이 있다면, 멀로 하든 처리가 안됨.
-		bool isEffective = (dwEffectOn & 1u) == 1u ||
-							 (dwEffectOn & 2u) == 2u ||
-							 (dwEffectOn & 4u) == 4u;
+		bool isEffective = (dwEffectOn & EffectRender.EFFECT_CRASH_TOP) == EffectRender.EFFECT_CRASH_TOP ||
+							 (dwEffectOn & EffectRender.EFFECT_CRASH_LEFT) == EffectRender.EFFECT_CRASH_LEFT ||
+							 (dwEffectOn & EffectRender.EFFECT_CRASH_RIGHT) == EffectRender.EFFECT_CRASH_RIGHT;
 		
 		if( fAccelation > 1.0f )
 		{
@@ -1453,7 +1453,7 @@ public class GameManager : MonoBehaviour
 	public void StartRideBob()
 	{
 		m_objMainChar.GetComponent<ObjAnimation>().Start("RideBob", string.Empty, false, "RideIdle", true);
-		m_clsCamera.SetCameraPos(2);
+		m_clsCamera.SetCameraPos(CameraControl.CAMERA_INDEX_FOLLOW);
 		
 		if( m_csSoundManager )
 		{
@@ -3073,7 +3073,7 @@ public class GameManager : MonoBehaviour
 		if( m_eGameState == GAME_STATE.REPLAY )
 		{
 			// 카메라 리뷰에서만 셋팅
-			if( bCamKind == 1 )
+			if( bCamKind == (int)REPLAYMODE.FIXED )
 			{
 				m_objNormalCamera.transform.LookAt(m_trsMove);
 			}
@@ -3241,7 +3241,7 @@ public class GameManager : MonoBehaviour
 		}
 		
 		// 사운드와 파티클 컨트롤
-		m_clsEffect.ManualEffect(csReplayData.m_dwEffecOn, (bCamKind == 0) ? true : false);
+		m_clsEffect.ManualEffect(csReplayData.m_dwEffecOn, (bCamKind == (int)REPLAYMODE.FOLLOW) ? true : false);
 		
 		if( m_eGameState != GAME_STATE.REPLAY )
 		{
@@ -3513,7 +3513,7 @@ public class GameManager : MonoBehaviour
 			}
 			else if( eNewGameState == GAME_STATE.PLAY )
 			{
-				nCamKind = 2;
+				nCamKind = CameraControl.CAMERA_INDEX_FOLLOW;
 				m_clsCamera.m_isCameraMove = true;
 				
 				if( m_csSoundManager )
@@ -3637,8 +3637,8 @@ public class GameManager : MonoBehaviour
 			}
 		}
 		
-		int nUpgradeBoost = CXMLManager.GetUpgradeLevel((byte)m_nBobKind, 0);
-		int nUpgradeFriction = CXMLManager.GetUpgradeLevel((byte)m_nBobKind, 1);
+		int nUpgradeBoost = CXMLManager.GetUpgradeLevel((byte)m_nBobKind, (byte)UPGRADE_STATE.UPGRADE_NITRO);
+		int nUpgradeFriction = CXMLManager.GetUpgradeLevel((byte)m_nBobKind, (byte)UPGRADE_STATE.UPGRADE_SIDE);
 		
 		float fAlpha = 0.0f;
 		float fBeta = 0.0f;
@@ -4022,7 +4022,7 @@ public class GameManager : MonoBehaviour
 		}
 		
 		// 사운드와 파티클 컨트롤
-		m_clsEffect.ManualEffect(csReplayData.m_dwEffecOn, (bCamKind == 0) ? true : false);
+		m_clsEffect.ManualEffect(csReplayData.m_dwEffecOn, (bCamKind == (int)REPLAYMODE.FOLLOW) ? true : false);
 		m_clsEffect.SoundManualEffect(fSpeed, m_dwOldEffrectInfo);
 	}
 	

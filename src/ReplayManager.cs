@@ -111,7 +111,7 @@ public class ReplayManager : MonoBehaviour
                     }
 
                     ReplayData csReplayData = (ReplayData)alReplayData[m_nZoneStep++];
-                    m_clsGameManager.ReplayGameData(csReplayData, m_isFollowCam[m_nNowReplayZone] ? (byte)0 : (byte)1);
+                    m_clsGameManager.ReplayGameData(csReplayData, m_isFollowCam[m_nNowReplayZone] ? (byte)REPLAYMODE.FOLLOW : (byte)REPLAYMODE.FIXED);
                 }
                 else
                 {
@@ -192,7 +192,7 @@ public class ReplayManager : MonoBehaviour
         // Needs zone 0 to have at least one frame; an empty zone 0 throws.
         ArrayList alReplayData = (ArrayList)m_alReplayGroup[0];
         ReplayData csReplayData = (ReplayData)alReplayData[0];
-        m_clsGameManager.ReplayGameData(csReplayData, 1);
+        m_clsGameManager.ReplayGameData(csReplayData, (int)REPLAYMODE.FIXED);
 
         m_clsGameManager.ReplaySetCamera(m_v3CameraPos[0], m_v3CameraRot[0], false);
     }

@@ -27,9 +27,9 @@ public class ReviewControl : MonoBehaviour
             if (m_alReviewData.Count > m_nZoneStep)
             {
                 ReplayData csReplayData = (ReplayData)m_alReviewData[m_nZoneStep];
-                // Mode 3 marks review playback for GameManager. When the frames run out, the scene
-                // exits.
-                m_clsGameManager.ReplayGameData(csReplayData, 3);
+                // The review mode marks review playback for GameManager. When the frames run out,
+                // the scene exits.
+                m_clsGameManager.ReplayGameData(csReplayData, (int)REPLAYMODE.REVIEW);
                 m_nZoneStep++;
             }
             else
@@ -55,7 +55,7 @@ public class ReviewControl : MonoBehaviour
 
     private void FullProcess()
     {
-        m_alReviewData = XMLPlayData.LoadFileData(1000u);
+        m_alReviewData = XMLPlayData.LoadFileData(XMLPlayData.REVIEW_KIND);
         if (m_alReviewData.Count > 0)
         {
             SetStartDataMove();

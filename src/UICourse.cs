@@ -679,9 +679,8 @@ public class UICourse : MonoBehaviour
 		{
 			byte bBobKind = CXMLManager.GetSlotBobKind(bLoop);
 
-			// Slot kind 5 means an empty slot; its button is disabled, and kinds 0..4 index the
-			// sled textures.
-			if (5 == bBobKind)
+			// An empty slot's button is disabled, and kinds 0..4 index the sled textures.
+			if ((byte)BOB_SLOT_KIND.BOB_SLOT_NULL == bBobKind)
 			{
 				m_ubBobSelect[bLoop].SetUseStatus(false );
 			}
@@ -745,9 +744,9 @@ public class UICourse : MonoBehaviour
 
 	void SetBobUpgradeInfo (byte bBobSelect)
 	{
-		int nSlipLevel = CXMLManager.GetUpgradeLevel (bBobSelect, 0);
-		int nWithLevel = CXMLManager.GetUpgradeLevel (bBobSelect, 1);
-		int nDropLevel = CXMLManager.GetUpgradeLevel (bBobSelect, 2);
+		int nSlipLevel = CXMLManager.GetUpgradeLevel (bBobSelect, (byte)UPGRADE_STATE.UPGRADE_NITRO);
+		int nWithLevel = CXMLManager.GetUpgradeLevel (bBobSelect, (byte)UPGRADE_STATE.UPGRADE_SIDE);
+		int nDropLevel = CXMLManager.GetUpgradeLevel (bBobSelect, (byte)UPGRADE_STATE.UPGRADE_INTERVAL);
 
 
 		string temp	=	nSlipLevel.ToString() + " / 5";

@@ -12,7 +12,7 @@ using System.Globalization;
 /// </summary>
 public static class XMLPlayData
 {
-	private const uint REVIEW_KIND = 1000u;		// LoadFileData kind of the course's review
+	public const uint REVIEW_KIND = 1000u;		// LoadFileData kind of the course's review
 
 	private static int m_nSelCourse = 0;
 	private static ArrayList m_alTutorialHelp = new ArrayList();
