@@ -1,4 +1,4 @@
-// Main menu jobs (issue 8): J3 pages, J4 title event, J5 tutorial, J6 course preview, J7 options,
+// Main menu jobs: J3 pages, J4 title event, J5 tutorial, J6 course preview, J7 options,
 // J8 leave the game, and the rules they rest on.
 using System.Globalization;
 using System.IO;
