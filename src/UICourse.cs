@@ -313,26 +313,26 @@ public class UICourse : MonoBehaviour
 		// Panels move by the change since the last scroll, not to an absolute spot, so
 		// m_nOldTopIndex must be updated after every move. Images move 55 units per row downward;
 		// texts move the other way, scaled by the sprite camera's Y scale.
-		float	y			=(m_nTopIndex - m_nOldTopIndex);
+		float	fRowDelta	=(m_nTopIndex - m_nOldTopIndex);
 		
 
 		foreach (GameObject obj in m_objCoursePanel) 
 		{
-			float	temp = y *-55.0f;
+			float	fMoveY = fRowDelta *-55.0f;
 
 			CUIBase[]	clsUIBases = obj.GetComponentsInChildren<CUIBase>(true);
 
 			foreach (CUIBase clsUIBase in clsUIBases)
 			{
-				clsUIBase.Move(new Vector2(0.0f, temp), 0.3f);
+				clsUIBase.Move(new Vector2(0.0f, fMoveY), 0.3f);
 			}
 
 			SpriteText[]	clsTexts = obj.GetComponentsInChildren<SpriteText>(true);
 
 			foreach (SpriteText clsText in clsTexts)
 			{		
-				temp = y *55.0f * m_fScaleY;
-				clsText.Move(new Vector2(0.0f, temp), 0.3f);
+				fMoveY = fRowDelta *55.0f * m_fScaleY;
+				clsText.Move(new Vector2(0.0f, fMoveY), 0.3f);
 			}
 
 			index++;
@@ -916,11 +916,11 @@ public class UICourse : MonoBehaviour
 
 		// Only the part before the first '.' is read, as a number from 0 to 5. Other values do
 		// nothing.
-		string[]	temp = value.ToString().Split('.');
+		string[]	strValue = value.ToString().Split('.');
 
-		byte tempByte = System.Convert.ToByte(temp[0]);
+		byte bValue = System.Convert.ToByte(strValue[0]);
 
-		switch(tempByte)
+		switch(bValue)
 		{
 		case 0:		// Exit
 			m_clsCourseManager.ExitClick();
